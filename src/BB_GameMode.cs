@@ -43,6 +43,14 @@ public class BB_GameMode : MonoBehaviour {
 	public int difficluMode = 1; //Normal
 	public bool gameIsWinned;
 	
+	// The difficluMode values.
+	public class modes {
+		public const int easy = 0;
+		public const int normal = 1;
+		public const int hard = 2;
+		public const int hell = 3;
+	}
+	
 	void Awake () {
 		if (instance == null) {
 			DontDestroyOnLoad(transform.gameObject);
