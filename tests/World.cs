@@ -13,6 +13,7 @@ public abstract class World : IDisposable {
 
 	protected World () {
 		Engine.Reset();
+		ExampleScript.norronor = null;
 		Scenes.Register();
 		Engine.LoadLevel(Scenes.Menu);
 		Commands.Out = output;
@@ -28,12 +29,44 @@ public abstract class World : IDisposable {
 
 	protected string Labels (string under) { return Commands.Labels(Commands.Find(under)); }
 	protected bool Active (string name) { return GameObject.Find(name) != null; }
+	protected Player Player { get { return Global.instance.GetGlobalPlayer(); } }
+	protected PropScoring Scores { get { return Player.GetComponent<PropScoring>(); } }
+	protected GameObject[] Enemies { get { return SpawnSystem.instance.ObjectsList.Where(e => e != null).ToArray(); } }
 
-	// A campaign map, past its intro and tutorial.
+	// A map from the menu, past its intro and, where there is one, its tutorial.
 	protected void Play (int level) {
 		Type("click BB_MainMenu StartCustomLevel " + level, "frames 2", "key Escape");
 		if (Global.instance.TutorialEnabled()) Type("frames 110", "key Return");
 	}
 
-	protected Player Player { get { return Global.instance.GetGlobalPlayer(); } }
+	protected GameObject NextEnemy () {
+		for (int i = 0; i < 500 && Enemies.Length == 0; i++) Engine.Frame();
+		return Enemies[0];
+	}
+
+	protected void Aim (GameObject target) {
+		Vector3 s = Camera.main.WorldToScreenPoint(target.transform.position);
+		Engine.SetMouse(s.x, s.y);
+	}
+
+	// Puts the enemy ahead of the player and holds fire at it until it is gone.
+	protected void ShootDown (GameObject enemy) {
+		enemy.transform.position = Player.transform.position + Player.transform.forward * 15;
+		Type("hold Mouse0");
+		for (int i = 0; i < 400 && enemy != null; i++) {
+			Aim(enemy);
+			Engine.Frame();
+		}
+		Type("up Mouse0");
+	}
+
+	// Shoots down every wave of the map until it is won.
+	protected void Win () {
+		Player.GetComponent<FireableObject>().SetUnverable(true);
+		for (int i = 0; i < 40 && !SpawnSystem.instance.gameIsWin; i++) {
+			if (Enemies.Length > 0) ShootDown(Enemies[0]);
+			else Engine.Frames(10);
+		}
+		Assert.True(SpawnSystem.instance.gameIsWin);
+	}
 }

@@ -83,13 +83,6 @@ namespace UnityEngine {
 				if (c.GetType().Name == type) return c;
 			return null;
 		}
-		public T[] GetComponentsInChildren<T> () where T : Component {
-			List<T> found = new List<T>();
-			foreach (GameObject g in Engine.Tree(this))
-				foreach (Component c in g.components)
-					if (c is T) found.Add((T)c);
-			return found.ToArray();
-		}
 		public T AddComponent<T> () where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent (string type) { return AddComponent(Engine.FindType(type)); }
 		public Component AddComponent (Type type) {

@@ -1,0 +1,221 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FlightTests : World {
+	GameObject Spawn (GameObject prefab, float ahead) {
+		Transform p = Player.transform;
+		return (GameObject)Object.Instantiate(prefab, p.position + p.forward * ahead, Quaternion.identity);
+	}
+
+	[Fact]
+	public void TheIntroDrawsItsBarsAndBlocksControlUntilSkipped () {
+		Type("click BB_MainMenu StartCompany", "frames 2", "hold W", "frames 20");
+		Assert.True(BB_Cinematic.instance.InCinematic());
+		Assert.Equal("LevelIntro", Camera.main.animation.playing);
+		Assert.Equal(2, GUI.drawn.Count(d => d.kind == "Box"));
+		Assert.Contains(GUI.drawn, d => d.texture == BB_Cinematic.instance._theText);
+		Assert.Equal(0f, Player.transform.position.z);
+		Type("key Escape", "frames 20");
+		Assert.False(BB_Cinematic.instance.InCinematic());
+		Assert.True(Player.transform.position.z > 0f);
+		Assert.DoesNotContain(GUI.drawn, d => d.kind == "Box");
+	}
+
+	[Fact]
+	public void TheSkipByItemShipGetsTheShortIntroThatEndsByItself () {
+		BB_ScoreSystem.ModeScoring saved = BB_ScoreSystem.instance.Scoring[0];
+		saved.itemList.Add("Raven");
+		saved.defShip = "Raven";
+		Type("click BB_MainMenu StartCompany", "frames 2");
+		Assert.Equal("LevelStart", Camera.main.animation.playing);
+		Type("frames 240");
+		Assert.True(BB_Cinematic.instance.InCinematic());
+		Type("frames 20");
+		Assert.False(BB_Cinematic.instance.InCinematic());
+		Assert.True(Player._enableControl);
+	}
+
+	[Fact]
+	public void TheShipFliesTurnsTowardTheMouseAndTheCameraFollows () {
+		Play(3);
+		Type("mouse 900 270", "hold W", "frames 50");
+		Transform ship = Player.transform;
+		Assert.True(ship.position.z > 5f);
+		Assert.InRange(ship.rotation.eulerAngles.y, 20f, 180f);
+		Vector3 behind = Camera.main.transform.position - ship.position;
+		Assert.Equal(60f, behind.y, 2);
+		Assert.Equal(-25f, behind.z, 2);
+	}
+
+	[Fact]
+	public void GunsFireAtTheirRateMissilesSpendAmmoAndKillsPay () {
+		Play(3);
+		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Type("mouse 480 400", "hold Mouse0", "frames 13");
+		Assert.Single(Object.FindObjectsOfType(typeof(Projectile)), p => p.name == "Bolt(Clone)");
+		Type("frames 1", "up Mouse0");
+		Projectile[] bolts = ((Projectile[])Object.FindObjectsOfType(typeof(Projectile))).Where(p => p.name == "Bolt(Clone)").ToArray();
+		Assert.Equal(2, bolts.Length);
+		Assert.True(Player.transform.InverseTransformPoint(bolts[0].transform.position).x * Player.transform.InverseTransformPoint(bolts[1].transform.position).x < 0);
+		Type("hold Mouse1", "frames 35", "up Mouse1");
+		Assert.Contains("Missiles: 8", Labels("PlayerPanel"));
+		Type("frames 150");
+		Assert.Contains("Missiles: 9", Labels("PlayerPanel"));
+		ShootDown(NextEnemy());
+		Assert.Contains("Money: " + Scores.GetScores(), Labels("PlayerPanel"));
+		Assert.True(Scores.GetScores() >= 20);
+		Assert.Equal(Scores.GetKills().ToString(), UIinGameHUD.instance.KillCount.text);
+		Assert.True(UIinGameHUD.instance.ExpirienceBar.value > 0f);
+	}
+
+	[Fact]
+	public void EnemiesArriveChaseShootAndAreMarked () {
+		Play(3);
+		GameObject enemy = NextEnemy();
+		Assert.Equal(45f, Vector3.Distance(enemy.transform.position, Player.transform.position), 0);
+		Type("frames 60");
+		Assert.True(Vector3.Distance(enemy.transform.position, Player.transform.position) < 40f);
+		Target3DArrow arrow = GameObject.Find("Arrow").GetComponent<Target3DArrow>();
+		Assert.Equal(enemy, arrow.target);
+		Assert.True(arrow.mesh.active);
+		enemy.transform.position = Player.transform.position + Player.transform.forward * 20;
+		Type("frames 1");
+		Assert.Equal(enemy.GetComponent<Vehicle>(), Player.vehicle.GetTarget());
+		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement && d.color.a < 1f);
+		Type("frames 200");
+		Assert.True(Player.GetComponent<FireableObject>().health < 100);
+	}
+
+	[Fact]
+	public void ThePlayersDeathShowsTheLossAndItsScoreboardAndReturnRestarts () {
+		Play(3);
+		ShootDown(NextEnemy());
+		int kills = Scores.GetKillsOnLevel();
+		Player.GetComponent<FireableObject>().Damage(1000);
+		Type("frames 2");
+		Assert.True(Player == null);
+		Assert.True(Active("DeadPanel"));
+		Assert.True(Active("ScoreboardDeadPanel"));
+		Type("frames 5");
+		Assert.Contains("objectsDestroyedLeb: " + kills, Labels("ScoreboardDeadPanel"));
+		Type("key Return", "frames 2");
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.NotNull(Player);
+	}
+
+	[Fact]
+	public void SurvivalLossTakesTheMoney () {
+		BB_ScoreSystem.instance.Scoring[1].money = 500;
+		Type("click BB_MainMenu StartSurvival", "frames 2");
+		Player.GetComponent<FireableObject>().Damage(1000);
+		Type("frames 1");
+		Assert.Equal(0, BB_ScoreSystem.instance.Scoring[1].money);
+	}
+
+	[Fact]
+	public void PauseStopsTimeWithTheMenuAndItsButtonsWork () {
+		Play(3);
+		Type("key Escape");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Active("MainMenuPanel"));
+		Type("click UIinGameHUD CallContinue");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Active("MainMenuPanel"));
+		Type("key P");
+		Assert.Equal(0f, Time.timeScale);
+		Type("key P");
+		Assert.Equal(1f, Time.timeScale);
+		Type("key Escape", "click UIinGameHUD CallRestartGame", "frames 1");
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.Equal(0f, Time.timeSinceLevelLoad, 2);
+		Type("frames 1", "key Escape", "click UIinGameHUD CallExitGame", "frames 1");
+		Assert.Equal(Scenes.Menu, Application.loadedLevel);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TheTutorialPausesUntilReturn () {
+		Type("click BB_MainMenu StartCompany", "frames 2", "key Escape", "frames 90");
+		Assert.False(Active("tutorialPanel"));
+		Type("frames 20");
+		Assert.True(Active("tutorialPanel"));
+		Assert.Equal(0f, Time.timeScale);
+		Type("key Return");
+		Assert.False(Active("tutorialPanel"));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// itemFarmList: ammo, money, damage, health, explosion, random, spewer, time slow, weapon.
+	[Fact]
+	public void EachPickupAppliesItsEffectWhenFlownInto () {
+		Play(3);
+		GameObject[] drop = Global.instance.itemFarmList;
+		FireableObject health = Player.GetComponent<FireableObject>();
+		Type("hold Mouse1", "frames 40", "up Mouse1");
+		Spawn(drop[0], 0);
+		Type("frames 2");
+		Assert.Equal(10, Player.vehicle.GetMissilesAmmo());
+		Spawn(drop[1], 0);
+		Type("frames 2");
+		Assert.Equal(100, Scores.GetScores());
+		Spawn(drop[2], 0);
+		Type("frames 2");
+		Assert.Equal(70, health.health);
+		Spawn(drop[3], 0);
+		Type("frames 2");
+		Assert.Equal(100, health.health);
+		Assert.Equal(4, Scores.GetPowersOnLevel());
+		GameObject enemy = NextEnemy();
+		enemy.transform.position = Player.transform.position + new Vector3(20, 0, 0);
+		Spawn(drop[4], 0);
+		Type("frames 2");
+		Assert.True(enemy == null);
+		Assert.Equal(1, Scores.GetKillsOnLevel());
+		Spawn(drop[5], 30);
+		Type("frames 1");
+		Player.transform.position += Player.transform.forward * 30;
+		Type("frames 2");
+		Assert.Single(Object.FindObjectsOfType(typeof(Pickups_Base)));
+		Object.Destroy(((Pickups_Base)Object.FindObjectsOfType(typeof(Pickups_Base))[0]).gameObject);
+		Spawn(drop[6], 0);
+		Type("frames 1");
+		Assert.Equal(12, Object.FindObjectsOfType(typeof(Projectile)).Count(p => p.name == "Bolt(Clone)"));
+		enemy = NextEnemy();
+		Spawn(drop[7], 0);
+		Type("frames 2");
+		Assert.NotNull(enemy.GetComponent<Buff_Freeze>());
+		Vector3 held = enemy.transform.position;
+		Type("frames 100");
+		Assert.Equal(held, enemy.transform.position);
+		Type("frames 200");
+		Assert.Null(enemy.GetComponent<Buff_Freeze>());
+		Spawn(drop[8], 0);
+		Type("frames 2");
+		Assert.Equal("LaserGun(Clone)", Player.vehicle.vehicleWeaponList[0].name);
+	}
+
+	[Fact]
+	public void PickupsShowTheirNameAndExpire () {
+		Play(3);
+		GameObject nuke = Spawn(Global.instance.itemFarmList[4], 30);
+		GameObject enemy = NextEnemy();
+		enemy.transform.position = nuke.transform.position + new Vector3(10, 0, 0);
+		Type("frames 1");
+		Assert.Contains(GUI.drawn, d => d.text == "NUKE");
+		Player.GetComponent<FireableObject>().Damage(75);
+		Player.GetComponent<FireableObject>().SetUnverable(true);
+		GameObject health = Spawn(Global.instance.itemFarmList[3], 30);
+		Type("frames 1");
+		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement && d.color.g == 1f && d.color.r == 0f);
+		Type("frames 620");
+		Assert.True(nuke == null);
+		Assert.True(health == null);
+		Assert.True(enemy == null);
+		Spawn(Global.instance.itemFarmList[0], 0);
+		Type("frames 2");
+		Assert.Contains("AMMO", Labels("ProjectionPanel"));
+		Global.instance.FarmItem(Player.transform);
+		Assert.Equal("PickupHealth(Clone)", ((Pickups_Base)Object.FindObjectsOfType(typeof(Pickups_Base)).Last()).name);
+	}
+}
