@@ -201,7 +201,7 @@ public static class Scenes {
 		Add<Player>(g);
 		Add<Vehicle>(g, v => {
 			v.Name = name.ToUpper();
-			v.vehicleAccesSpeed = new Vector3(5, 0, 14);
+			v.vehicleAccesSpeed = new Vector3(10, 0, 14);
 			v.vehicleWeaponList = new Weapon[] { Weap("EnemyGun") };
 			v.vehicleExplosionSfx = prefab["Explosion"];
 			v.vehicleRespawnSfx = prefab["Glow"];
@@ -299,7 +299,7 @@ public static class Scenes {
 		Enemy("Rammer", 30, 15, v => {
 			v.vehicleWeaponList = new Weapon[0];
 			v.collisionDestroy = true;
-			v.vehicleAccesSpeed = new Vector3(6, 0, 20);
+			v.vehicleAccesSpeed = new Vector3(12, 0, 20);
 		});
 		GameObject kamikaze = Enemy("Kamikaze", 50, 25, v => v.vehicleWeaponList = new Weapon[0]);
 		kamikaze.GetComponent<Vehicle>().collisionLogic = Add<Veh_CollisionActivate>(kamikaze, c => { c.ActivateSfx = prefab["Glow"]; c.EndSfx = prefab["Explosion"]; });

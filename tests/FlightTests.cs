@@ -5,7 +5,7 @@ using Xunit;
 public class FlightTests : World {
 	GameObject Spawn (GameObject prefab, float ahead) {
 		Transform p = Player.transform;
-		return (GameObject)Object.Instantiate(prefab, p.position + p.forward * ahead, Quaternion.identity);
+		return (GameObject)Object.Instantiate(prefab, p.position + p.forward * ahead, Quaternion.LookRotation(-p.forward));
 	}
 
 	[Fact]
@@ -217,5 +217,113 @@ public class FlightTests : World {
 		Assert.Contains("AMMO", Labels("ProjectionPanel"));
 		Global.instance.FarmItem(Player.transform);
 		Assert.Equal("PickupHealth(Clone)", ((Pickups_Base)Object.FindObjectsOfType(typeof(Pickups_Base)).Last()).name);
+	}
+
+	[Fact]
+	public void RammersSplittersAndTheLevelEdgeCollide () {
+		Play(5);
+		foreach (GameObject e in Enemies) Object.Destroy(e);
+		SpawnSystem.instance.isCinematic = true;
+		FireableObject health = Player.GetComponent<FireableObject>();
+		GameObject rammer = Spawn(SpawnSystem.instance.WaveList[1].GetSpawnList()[1], 25);
+		Type("frames 1");
+		Assert.False(rammer.collider.enabled);
+		Type("frames 150");
+		Assert.True(rammer == null);
+		Assert.Equal(80, health.health);
+		GameObject kamikaze = Spawn(SpawnSystem.instance.WaveList[1].GetSpawnList()[2], 8);
+		Type("frames 60");
+		Assert.True(kamikaze.GetComponent<Veh_CollisionActivate>().isActivated);
+		Assert.False(kamikaze.collider.enabled);
+		Quaternion spin = kamikaze.transform.rotation;
+		Type("frames 10");
+		Assert.NotEqual(spin, kamikaze.transform.rotation);
+		Type("frames 100");
+		Assert.True(kamikaze == null);
+		GameObject splitter = Spawn(SpawnSystem.instance.WaveList[2].GetSpawnList()[0], 20);
+		Type("frames 1");
+		splitter.GetComponent<FireableObject>().Damage(1000);
+		Type("frames 1");
+		GameObject[] shards = SpawnSystem.instance.OtherList.Where(o => o != null).ToArray();
+		Assert.NotEmpty(shards);
+		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement);
+		Type("frames 450");
+		Assert.All(shards, s => Assert.True(s == null));
+		Player.transform.position = new Vector3(246, 0, 0);
+		Type("frames 2");
+		Assert.True(Player.rigidbody.velocity.x < -1f);
+	}
+
+	[Fact]
+	public void TheBossFightPlacesThePlayerAndEndsWithTheBoss () {
+		Play(9);
+		Player.GetComponent<FireableObject>().SetUnverable(true);
+		foreach (GameObject e in Enemies) e.GetComponent<FireableObject>().Damage(1000);
+		SpawnSystem.instance.StartWave(3);
+		Type("frames 1");
+		GameObject boss = NextEnemy();
+		Type("frames 2");
+		Assert.True(CameraControl.instance._threeView);
+		Assert.Equal(40f, Vector3.Distance(boss.transform.position, Player.transform.position), 1);
+		Assert.True(Active("BossFightPanel"));
+		Assert.Contains("BossName: MOTHERSHIP", Labels("BossPanel"));
+		boss.GetComponent<FireableObject>().Damage(600);
+		Assert.Equal(0.5f, UIinGameHUD.instance.healthBossBar.value, 2);
+		boss.GetComponent<FireableObject>().Damage(590);
+		Type("hold Mouse1");
+		for (int i = 0; i < 300 && boss != null; i++) Type("frames 1");
+		Type("frames 1");
+		Assert.True(BB_GameMode.instance.gameIsWinned);
+		Assert.Equal(1, Scores.GetBoss());
+		Assert.True(CameraControl.instance._threeView);
+		Type("frames 150");
+		Assert.False(CameraControl.instance._threeView);
+		Assert.False(Active("BossFightPanel"));
+		Assert.True(Active("StartPanel"));
+		Assert.True(SpawnSystem.instance.gameIsWin);
+	}
+
+	[Fact]
+	public void ASkipBossFightShipSkipsTheFight () {
+		BB_ScoreSystem.ModeScoring saved = BB_ScoreSystem.instance.Scoring[0];
+		saved.itemList.Add("Phantom");
+		saved.defShip = "Phantom";
+		Play(9);
+		foreach (GameObject e in Enemies) e.GetComponent<FireableObject>().Damage(1000);
+		SpawnSystem.instance.StartWave(3);
+		Type("frames 1");
+		Assert.Equal("Boss(Clone)", NextEnemy().name);
+		Type("frames 2");
+		Assert.False(CameraControl.instance._threeView);
+	}
+
+	[Fact]
+	public void SoundFollowsTheMenusTheIntroTheVoicesAndTheSettings () {
+		Type("frames 2");
+		Assert.Contains(BB_AudioSys.instance._soundTrackCurrent.clip, BB_AudioSys.instance._soundTrack);
+		Type("click BB_MainMenu StartCompany", "frames 20");
+		Assert.True(BB_AudioSys.instance._soundTrackCurrent == null);
+		Assert.NotNull(GameObject.Find("Audio: IntroMusic"));
+		Type("key Escape", "frames 2");
+		Assert.NotNull(BB_AudioSys.instance._soundTrackCurrent);
+		BB_AudioSys audio = BB_AudioSys.instance;
+		audio.Voice(audio.BB_VOICE_ENEMYDEATH);
+		audio.Voice(audio.BB_VOICE_MISSILEALERT);
+		audio.Voice(audio.BB_VOICE_ENEMYDEATH);
+		Type("frames 1");
+		Assert.NotNull(GameObject.Find("Audio: EnemyDown"));
+		Type("frames 40");
+		Assert.True(GameObject.Find("Audio: MissileAlert") == null);
+		Type("frames 15");
+		Assert.NotNull(GameObject.Find("Audio: MissileAlert"));
+		Player.GetComponent<FireableObject>().Damage(1000);
+		Type("frames 2");
+		Assert.Equal("ShopTrack", Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Last().clip.name);
+		audio.MuteAllSounds();
+		Assert.True(audio.Play(audio._soundTrackShop, Camera.main.transform) == null);
+		audio.MuteAllSounds();
+		Assert.NotNull(audio.PlayRandom(audio._soundTrack, Camera.main.transform));
+		audio.EnableSound(false);
+		Assert.True(AudioListener.pause);
 	}
 }
