@@ -316,6 +316,7 @@ public static class Scenes {
 		boss.GetComponent<FireableObject>().bossReciver = true;
 		boss.GetComponent<PropScoring>().bossFromMe = 1;
 		boss.GetComponent<Rigidbody>().mass = 50f;
+		boss.GetComponent<SphereCollider>().radius = 5f;
 		Add<UIHPBar>(boss, b => { b.vehicle = boss.GetComponent<Vehicle>(); b.fire = boss.GetComponent<FireableObject>(); });
 
 		GameObject row = Prefab("UI_StoreItem");

@@ -478,7 +478,7 @@ public class SpawnSystem : MonoBehaviour {
 			bool isOpened = UIinGameHUD.instance.GetPlayerWindowStatus();
 
 			if(Global.instance != null){
-				Global.instance.PauseGame(isOpened);
+				Global.instance.PauseGame(isOpened, false);
 			}
 
 		}

@@ -176,8 +176,7 @@ public class FlightTests : World {
 		Type("frames 1");
 		Player.transform.position += Player.transform.forward * 30;
 		Type("frames 2");
-		Assert.Single(Object.FindObjectsOfType(typeof(Pickups_Base)));
-		Object.Destroy(((Pickups_Base)Object.FindObjectsOfType(typeof(Pickups_Base))[0]).gameObject);
+		Assert.True(Scores.GetPowersOnLevel() >= 7);
 		Spawn(drop[6], 0);
 		Type("frames 1");
 		Assert.Equal(12, Object.FindObjectsOfType(typeof(Projectile)).Count(p => p.name == "Bolt(Clone)"));
@@ -223,7 +222,10 @@ public class FlightTests : World {
 	public void RammersSplittersAndTheLevelEdgeCollide () {
 		Play(5);
 		foreach (GameObject e in Enemies) Object.Destroy(e);
+		Type("frames 1");
+		foreach (Projectile shot in Object.FindObjectsOfType(typeof(Projectile))) Object.Destroy(shot.gameObject);
 		SpawnSystem.instance.isCinematic = true;
+		Global.instance.pickUpsEnabled = false;
 		FireableObject health = Player.GetComponent<FireableObject>();
 		GameObject rammer = Spawn(SpawnSystem.instance.WaveList[1].GetSpawnList()[1], 25);
 		Type("frames 1");

@@ -105,16 +105,12 @@ namespace UnityEngine {
 			Input.pressed = new HashSet<KeyCode>();
 			Time.Advance(FrameTime);
 			GUI.Reset();
+			Start();
 			if (Time.timeScale > 0f) {
 				Broadcast("FixedUpdate");
 				Physics.Step(Time.deltaTime);
 			}
-			foreach (MonoBehaviour b in behaviours.ToArray()) {
-				if (!b.started && Live(b)) {
-					b.started = true;
-					Call(b, "Start", null, false);
-				}
-			}
+			Start();
 			Broadcast("Update");
 			RunScheduled();
 			Broadcast("LateUpdate");
@@ -127,6 +123,16 @@ namespace UnityEngine {
 			}
 			Screen.Apply();
 			if (pendingLevel >= 0) DoLoad();
+		}
+
+		// Start before a behaviour's first FixedUpdate or Update.
+		static void Start () {
+			foreach (MonoBehaviour b in behaviours.ToArray()) {
+				if (!b.started && Live(b)) {
+					b.started = true;
+					Call(b, "Start", null, false);
+				}
+			}
 		}
 
 		static bool Live (MonoBehaviour b) {
