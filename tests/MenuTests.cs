@@ -70,6 +70,8 @@ public class MenuTests : World {
 		ShootDown(enemy);
 		Assert.True(Scores.GetKills() > 0);
 		Assert.Equal(24 * Scores.GetKills(), Scores.GetScores());
+		Type("click UIinGameHUD CallExitGame", "frames 1", "click BB_MainMenu CallSinglePlayr");
+		Assert.Equal("HARD", GameObject.Find("DifficultSettings").GetComponent<UIPopupList>().value);
 	}
 
 	[Fact]

@@ -55,9 +55,6 @@ public class ProgressTests : World {
 	[Fact]
 	public void SurvivalSpawnsWithoutEndFasterAndTougherAndFOpensThePlayerWindow () {
 		Type("click BB_MainMenu StartSurvival", "frames 2", "key Escape", "frames 110", "key Return");
-		Assert.True(Active("Killboard"));
-		Assert.True(Active("TabTOShop"));
-		Assert.False(Active("WaveIndicatorPanel"));
 		Player.GetComponent<FireableObject>().SetUnverable(true);
 		var seen = new System.Collections.Generic.Dictionary<GameObject, float>();
 		for (int i = 0; i < 2500; i++) {
@@ -72,6 +69,41 @@ public class ProgressTests : World {
 		Type("key F");
 		Assert.False(UIinGameHUD.instance.GetPlayerWindowStatus());
 		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TheCampaignShowsTheWaveIndicatorAndSurvivalTheKillBoard () {
+		Play(3);
+		Assert.True(Active("WaveIndicatorPanel"));
+		Assert.False(Active("Killboard"));
+		Assert.False(Active("TabTOShop"));
+		Type("click UIinGameHUD CallExitGame", "frames 1", "click BB_MainMenu StartSurvival", "frames 2");
+		Assert.False(Active("WaveIndicatorPanel"));
+		Assert.True(Active("Killboard"));
+		Assert.True(Active("TabTOShop"));
+	}
+
+	[Fact]
+	public void ProgressIsThereAfterTheProgramStartsAgain () {
+		string file = Path.GetTempFileName();
+		PlayerPrefs.Open(file);
+		OpenShopAfterWinning(1000);
+		Type("click UI_Store SortGuns", "frames 1", "click UI_StoreItem:2 SelectItem", "click UI_Store BuyItem");
+		int money = Scores.GetScores();
+		Engine.Reset();
+		PlayerPrefs.Open(file);
+		Scenes.Register();
+		Engine.LoadLevel(Scenes.Menu);
+		Type("frames 1");
+		Assert.True(BB_MainMenu.instance.SurvivalMode.isEnabled);
+		Assert.True(BB_ScoreSystem.instance.Maps[1].GetUnlocked());
+		Assert.True(BB_ScoreSystem.instance.Maps[0].challenges[0].GetCompleted());
+		Assert.Equal(1, BB_ScoreSystem.instance.Achievements.Count(a => a.GetUnlocked() == 1));
+		Type("click BB_MainMenu ContinueGame", "frames 2");
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.Equal(money, Scores.GetScores());
+		Assert.Equal("LaserGun(Clone)", Player.vehicle.vehicleWeaponList[0].name);
+		File.Delete(file);
 	}
 
 	void OpenShopAfterWinning (int money) {
