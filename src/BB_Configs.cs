@@ -101,7 +101,7 @@ public class BB_Configs : MonoBehaviour {
 	
 	public void ToogleFullScreen() {
 		Screen.fullScreen = !Screen.fullScreen;
-		// The check follows the assignment, so it reads the newly requested mode.
+		// The new mode takes effect at the end of the frame, so the check reads the mode before the toggle.
 		if (Screen.fullScreen)
 			Screen.SetResolution(950,540,false);
 		else

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
 	public Color color = Color.white;
-	public float alpha = 1f;
 }
 
 public class UILabel : UIWidget {
@@ -19,7 +18,6 @@ public class UITexture : UIWidget {
 }
 
 public class UIPanel : MonoBehaviour {
-	public float alpha = 1f;
 	public void Refresh () { }
 }
 
@@ -67,7 +65,7 @@ public class UIGrid : MonoBehaviour {
 }
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 	public Style style;
 	public float duration = 1f;
 	public float factor;
@@ -76,7 +74,6 @@ public abstract class UITweener : MonoBehaviour {
 	void Update () {
 		factor += direction * Engine.FrameTime / System.Math.Max(duration, 0.0001f);
 		if (style == Style.PingPong && (factor >= 1f || factor <= 0f)) direction = -direction;
-		else if (style == Style.Loop && factor >= 1f) factor = 0f;
 		factor = Mathf.Clamp01(factor);
 		Sample(factor);
 		if (style == Style.Once && factor >= 1f) enabled = false;
@@ -100,13 +97,7 @@ public class TweenAlpha : UITweener {
 	public float to = 1f;
 	public float value = 1f;
 
-	protected override void Sample (float f) {
-		value = Mathf.Lerp(from, to, f);
-		UIPanel p = GetComponent<UIPanel>();
-		UIWidget w = GetComponent<UIWidget>();
-		if (p != null) p.alpha = value;
-		if (w != null) w.alpha = value;
-	}
+	protected override void Sample (float f) { value = Mathf.Lerp(from, to, f); }
 }
 
 public class TweenScale : UITweener {

@@ -5,7 +5,7 @@ using Xunit;
 public class FlightTests : World {
 	GameObject Spawn (GameObject prefab, float ahead) {
 		Transform p = Player.transform;
-		return (GameObject)Object.Instantiate(prefab, p.position + p.forward * ahead, Quaternion.LookRotation(-p.forward));
+		return (GameObject)Object.Instantiate(prefab, p.position + p.forward * ahead, Quaternion.LookRotation(-p.forward, Vector3.up));
 	}
 
 	[Fact]
@@ -198,7 +198,10 @@ public class FlightTests : World {
 	public void PickupsShowTheirNameAndExpire () {
 		Play(3);
 		GameObject nuke = Spawn(Global.instance.itemFarmList[4], 30);
+		Quaternion spin = nuke.GetComponent<Pickups_Base>().pickupMesh.transform.rotation;
 		GameObject enemy = NextEnemy();
+		Type("frames 1");
+		Assert.NotEqual(spin, nuke.GetComponent<Pickups_Base>().pickupMesh.transform.rotation);
 		enemy.transform.position = nuke.transform.position + new Vector3(10, 0, 0);
 		Type("frames 1");
 		Assert.Contains(GUI.drawn, d => d.text == "NUKE");

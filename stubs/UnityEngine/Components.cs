@@ -77,12 +77,10 @@ namespace UnityEngine {
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		[NonSerialized] float started = -1f;
 
-		// Plays for its clip's length; nothing sounds.
-		public bool isPlaying { get { return started >= 0f && clip != null && (loop || Time.time - started < clip.length); } }
-		public void Play () { started = Time.time; }
-		public void Stop () { started = -1f; }
+		// Nothing sounds.
+		public void Play () { }
+		public void Stop () { }
 	}
 
 	public static class AudioListener {

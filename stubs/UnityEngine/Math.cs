@@ -94,7 +94,6 @@ namespace UnityEngine {
 			}
 			return q;
 		}
-		public static Quaternion LookRotation (Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		public static Quaternion Inverse (Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 

@@ -206,7 +206,6 @@ namespace UnityEngine {
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 	}
 }
