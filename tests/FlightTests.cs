@@ -83,6 +83,9 @@ public class FlightTests : World {
 		Type("frames 1");
 		Assert.Equal(enemy.GetComponent<Vehicle>(), Player.vehicle.GetTarget());
 		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement && d.color.a < 1f);
+		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), Color.white, true);
+		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), Color.white);
+		Assert.Equal(new[] { "Texture", "Line" }, GUI.drawn.Skip(GUI.drawn.Count - 2).Select(d => d.kind));
 		Type("frames 200");
 		Assert.True(Player.GetComponent<FireableObject>().health < 100);
 	}
