@@ -118,7 +118,7 @@ namespace UnityEngine {
 			foreach (KeyValuePair<Object, float> d in doomed.ToArray()) {
 				if (d.Value <= Time.time) {
 					doomed.Remove(d);
-					DestroyNow(d.Key, true);
+					DestroyNow(d.Key);
 				}
 			}
 			Screen.Apply();
@@ -261,23 +261,23 @@ namespace UnityEngine {
 			doomed.Add(new KeyValuePair<Object, float>(o, Time.time + t));
 		}
 
-		static void DestroyNow (Object o, bool messages) {
+		static void DestroyNow (Object o) {
 			if (o == null) return;
 			GameObject go = o as GameObject;
 			if (go == null) {
 				Component c = (Component)o;
 				if (c is Transform) {
-					DestroyNow(c.gameObject, messages);
+					DestroyNow(c.gameObject);
 					return;
 				}
-				if (messages) Destroyed(c);
+				Destroyed(c);
 				c.gameObject.components.Remove(c);
 				Forget(c);
 				return;
 			}
-			foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject, messages);
+			foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
 			foreach (Component c in go.components.ToArray()) {
-				if (messages) Destroyed(c);
+				Destroyed(c);
 				Forget(c);
 			}
 			if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
@@ -327,7 +327,7 @@ namespace UnityEngine {
 			int index = pendingLevel;
 			pendingLevel = -1;
 			foreach (GameObject g in objects.ToArray())
-				if (g.transform.parent == null && !g.keep) DestroyNow(g, true);
+				if (g.transform.parent == null && !g.keep) DestroyNow(g);
 			doomed.RemoveAll(d => d.Key == null);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scenes[index].Key;

@@ -39,8 +39,7 @@ namespace UnityEngine {
 			foreach (Component c in source.components) {
 				if (c is Transform) continue;
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
-				g.components.Add(n);
-				n.go = g;
+				g.Attach(n);
 				map[c] = n;
 			}
 			foreach (Transform child in source.transform.children) CopyTree(child.gameObject, g.transform, map);

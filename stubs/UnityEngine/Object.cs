@@ -43,7 +43,6 @@ namespace UnityEngine {
 		[NonSerialized] internal bool keep;
 		[NonSerialized] Transform t;
 
-		public GameObject () : this("New Game Object") { }
 		public GameObject (string name) {
 			this.name = name;
 			tag = "Untagged";
@@ -97,7 +96,6 @@ namespace UnityEngine {
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public static GameObject Find (string name) {
 			foreach (GameObject g in Engine.objects)
