@@ -13,9 +13,10 @@ public class ExampleScript : MonoBehaviour {
 	public static Portal miniclip;
 	public static Boards norronor;
 
+	// The services outlive the menu scene, so the scores sent in a level are there to show.
 	void Awake () {
-		miniclip = new Portal();
-		norronor = new Boards();
+		if (miniclip == null) miniclip = new Portal();
+		if (norronor == null) norronor = new Boards();
 	}
 
 	public class Portal {

@@ -13,6 +13,7 @@ public abstract class World : IDisposable {
 
 	protected World () {
 		Engine.Reset();
+		ExampleScript.miniclip = null;
 		ExampleScript.norronor = null;
 		Scenes.Register();
 		Engine.LoadLevel(Scenes.Menu);
