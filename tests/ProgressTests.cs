@@ -140,11 +140,15 @@ public class ProgressTests : World {
 		Type("click UI_Store EquipItem");
 		Assert.Equal("FalconShip(Clone)", Player.vehicle.ship.name);
 		Assert.Equal("Falcon", BB_ScoreSystem.instance.Scoring[0].defShip);
+		Scores.ProcessAwarding(400, 0, 0, 0, 0, true);
 		Type("click UI_Store SortGuns", "frames 1", "click UI_StoreItem:2 SelectItem", "click UI_Store BuyItem",
-			"click UI_Store SortMissiles", "frames 1", "click UI_StoreItem:2 SelectItem", "click UI_Store BuyItem");
+			"click UI_Store SortMissiles", "frames 1", "click UI_StoreItem:2 SelectItem", "click UI_Store BuyItem",
+			"click UI_Store SortShips", "frames 1", "click UI_StoreItem:3 SelectItem", "click UI_Store BuyItem");
 		Assert.Equal("LaserGun(Clone)", Player.vehicle.vehicleWeaponList[0].name);
 		Assert.Equal("SwarmPod(Clone)", Player.vehicle.vehicleWeaponList[1].name);
-		Assert.Equal(money - 450, Scores.GetScores());
+		Assert.Equal("RavenShip(Clone)", Player.vehicle.ship.name);
+		Assert.True(ExampleScript.miniclip.gold);
+		Assert.Equal(money + 400 - 850, Scores.GetScores());
 		Assert.Equal("Swarm", BB_ScoreSystem.instance.Scoring[0].defMiss);
 	}
 
