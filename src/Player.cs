@@ -75,7 +75,7 @@ public class Player : MonoBehaviour {
 
 	/// <summary>
 	/// Sent by FireableObject when health falls below zero. For the player: the round's figures go
-	/// to Global for the dead scoreboard, the loss panel opens and the death voice plays.
+	/// to Global for the dead scoreboard, the loss panel opens and the death voice is queued.
 	/// </summary>
 	public void Kill() {
 		if (!isPlayer || dead) {
