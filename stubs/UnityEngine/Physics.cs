@@ -116,7 +116,6 @@ namespace UnityEngine {
 
 	public class Collision {
 		public GameObject gameObject { get; internal set; }
-		public Collider collider { get; internal set; }
 	}
 
 	public static class Physics {
@@ -148,8 +147,8 @@ namespace UnityEngine {
 				if (a) a.SendMessage("OnTriggerEnter", b);
 				if (b) b.SendMessage("OnTriggerEnter", a);
 			} else {
-				if (a) a.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-				if (b) b.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+				if (a) a.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject });
+				if (b) b.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject });
 			}
 		}
 
@@ -160,7 +159,7 @@ namespace UnityEngine {
 				float t = c.enabled ? c.Enter(ray) : -1f;
 				if (t < 0f || t >= best) continue;
 				best = t;
-				hit = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = c };
+				hit = new RaycastHit { point = ray.GetPoint(t), collider = c };
 			}
 			return hit.collider != null;
 		}
