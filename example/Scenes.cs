@@ -18,6 +18,8 @@ public static class Scenes {
 
 	public static void Register () {
 		QualitySettings.names = new string[] { "LOW", "HIGH" };
+		// The project's default quality, as BB_Configs' default setting says: HIGH.
+		QualitySettings.SetQualityLevel(1, true);
 		BuildPrefabs();
 		Engine.RegisterScene(0, "Start", delegate { });
 		Engine.RegisterScene(Menu, "MainMenu", BuildMenu);
@@ -392,6 +394,7 @@ public static class Scenes {
 		Ui<UISinglePlayer>(m.SinglePlayerMenu.gameObject, s => {
 			s.DiffPopup = W<UIPopupList>("DifficultSettings", single);
 			s.DiffPopup.value = "NORMAL";
+			s.DiffPopup.onChange.Add(new EventDelegate(s.ChangeScoreGain));
 			string[] gains = { "EASY: money x0.8", "NORMAL: money x1", "HARD: money x1.2", "HELL: money x1.5" };
 			s.ScoreGain = gains.Select((g, i) => Text("ScoreGain" + i, single, g)).ToArray();
 			for (int i = 0; i < gains.Length; i++) {
@@ -454,7 +457,6 @@ public static class Scenes {
 			v.vehicleChunk = prefab["Debris"];
 			v.EngineSound = Sound("Engine", 2f);
 		});
-		Add<FireableObject>(pl, f => f.EventReciver = hud);
 		Add<PropScoring>(pl);
 		Add<Rigidbody>(pl, r => { r.drag = 2f; r.angularDrag = 6f; r.constraints = Flat; });
 		Add<SphereCollider>(pl, c => c.radius = 1.2f);
@@ -472,6 +474,8 @@ public static class Scenes {
 			g.tutorial = index == FirstMap || survival;
 			g.diff_moneyRewardAddtive = 0.2f;
 		});
+		// Starts after Global: the ship Global.Start restores is the one the difficulty scales.
+		Add<FireableObject>(pl, f => f.EventReciver = hud);
 
 		GameObject spawner = Obj("SpawnSystem");
 		Transform locator = Obj("SpawnLocator", spawner.transform).transform;

@@ -32,6 +32,8 @@ public class BB_Configs : MonoBehaviour {
 	/// main camera.
 	/// </summary>
 	void OnLevelWasLoaded() {
+		// A copy that destroyed itself in Awake is still there until the end of the frame.
+		if (instance == this)
         TakeASettings();
 	}
 	

@@ -2,12 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// Added by name by PickUp_TimeSlow: holds the vehicle still, without control or fire, for
-/// freezeTime seconds, then gives control back and removes itself.
+/// freezeTime seconds, then removes itself. Control comes back when the last freeze on it ends.
 /// </summary>
 public class Buff_Freeze : MonoBehaviour {
 	public float freezeTime = 5f;
 	private Vehicle vehicle;
 	private Player player;
+	private bool frozen = true;
 
 	void Start () {
 		vehicle = GetComponent<Vehicle>();
@@ -34,12 +35,18 @@ public class Buff_Freeze : MonoBehaviour {
 	}
 
 	void Unfreeze () {
+		frozen = false;
+		Destroy(this);
+		foreach (Buff_Freeze other in GetComponents<Buff_Freeze>()) {
+			if (other.frozen) {
+				return;
+			}
+		}
 		if (player != null) {
 			player._enableControl = true;
 		}
 		if (vehicle != null) {
 			vehicle.SetEnableControl(true);
 		}
-		Destroy(this);
 	}
 }

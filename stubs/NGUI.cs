@@ -1,6 +1,7 @@
 // Stand-in for the NGUI interface library: widgets keep their values (text, colour, slider value,
-// toggle and popup state), grids lay their children out, tweens run on real frame time so menus
-// fade while the game is paused. Nothing is drawn.
+// toggle and popup state), a popup list runs its change handlers, grids lay their children out,
+// tweens run on real frame time so menus fade while the game is paused. Nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
@@ -47,8 +48,30 @@ public class UIToggle : MonoBehaviour {
 	public bool isChecked { get { return value; } set { this.value = value; } }
 }
 
+// Runs its handlers each time its value changes.
 public class UIPopupList : MonoBehaviour {
-	public string value;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	string selected;
+
+	public string value {
+		get { return selected; }
+		set {
+			if (selected == value) return;
+			selected = value;
+			EventDelegate.Execute(onChange);
+		}
+	}
+}
+
+public class EventDelegate {
+	public delegate void Callback ();
+	Callback call;
+
+	public EventDelegate (Callback call) { this.call = call; }
+
+	public static void Execute (List<EventDelegate> list) {
+		foreach (EventDelegate d in list.ToArray()) d.call();
+	}
 }
 
 // Lays its children out in a column on its next update when asked.

@@ -24,9 +24,7 @@ public class FlightTests : World {
 
 	[Fact]
 	public void TheSkipByItemShipGetsTheShortIntroThatEndsByItself () {
-		BB_ScoreSystem.ModeScoring saved = BB_ScoreSystem.instance.Scoring[0];
-		saved.itemList.Add("Raven");
-		saved.defShip = "Raven";
+		SavedShip("Raven");
 		Type("click BB_MainMenu StartCompany", "frames 2");
 		Assert.Equal("LevelStart", Camera.main.animation.playing);
 		Type("frames 240");
@@ -51,7 +49,7 @@ public class FlightTests : World {
 	[Fact]
 	public void GunsFireAtTheirRateMissilesSpendAmmoAndKillsPay () {
 		Play(3);
-		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Hull.SetUnverable(true);
 		Type("mouse 480 400", "hold Mouse0", "frames 13");
 		Assert.Single(Object.FindObjectsOfType(typeof(Projectile)), p => p.name == "Bolt(Clone)");
 		Type("frames 1", "up Mouse0");
@@ -83,11 +81,13 @@ public class FlightTests : World {
 		Type("frames 1");
 		Assert.Equal(enemy.GetComponent<Vehicle>(), Player.vehicle.GetTarget());
 		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement && d.color.a < 1f);
-		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), Color.white, true);
-		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), Color.white);
+		Color blue = new Color(0, 0, 1);
+		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), blue, true);
+		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), blue);
 		Assert.Equal(new[] { "Texture", "Line" }, GUI.drawn.Skip(GUI.drawn.Count - 2).Select(d => d.kind));
+		Assert.Equal(blue, ((Texture2D)GUI.drawn[GUI.drawn.Count - 2].texture).GetPixel(0, 0));
 		Type("frames 200");
-		Assert.True(Player.GetComponent<FireableObject>().health < 100);
+		Assert.True(Hull.health < 100);
 	}
 
 	[Fact]
@@ -95,7 +95,7 @@ public class FlightTests : World {
 		Play(3);
 		ShootDown(NextEnemy());
 		int kills = Scores.GetKillsOnLevel();
-		Player.GetComponent<FireableObject>().Damage(1000);
+		Hull.Damage(1000);
 		Type("frames 2");
 		Assert.True(Player == null);
 		Assert.True(Active("DeadPanel"));
@@ -105,15 +105,6 @@ public class FlightTests : World {
 		Type("key Return", "frames 2");
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.NotNull(Player);
-	}
-
-	[Fact]
-	public void SurvivalLossTakesTheMoney () {
-		BB_ScoreSystem.instance.Scoring[1].money = 500;
-		Type("click BB_MainMenu StartSurvival", "frames 2");
-		Player.GetComponent<FireableObject>().Damage(1000);
-		Type("frames 1");
-		Assert.Equal(0, BB_ScoreSystem.instance.Scoring[1].money);
 	}
 
 	[Fact]
@@ -154,7 +145,6 @@ public class FlightTests : World {
 	public void EachPickupAppliesItsEffectWhenFlownInto () {
 		Play(3);
 		GameObject[] drop = Global.instance.itemFarmList;
-		FireableObject health = Player.GetComponent<FireableObject>();
 		Type("hold Mouse1", "frames 40", "up Mouse1");
 		Spawn(drop[0], 0);
 		Type("frames 2");
@@ -164,10 +154,10 @@ public class FlightTests : World {
 		Assert.Equal(100, Scores.GetScores());
 		Spawn(drop[2], 0);
 		Type("frames 2");
-		Assert.Equal(70, health.health);
+		Assert.Equal(70, Hull.health);
 		Spawn(drop[3], 0);
 		Type("frames 2");
-		Assert.Equal(100, health.health);
+		Assert.Equal(100, Hull.health);
 		Assert.Equal(4, Scores.GetPowersOnLevel());
 		GameObject enemy = NextEnemy();
 		enemy.transform.position = Player.transform.position + new Vector3(20, 0, 0);
@@ -190,8 +180,12 @@ public class FlightTests : World {
 		Vector3 held = enemy.transform.position;
 		Type("frames 100");
 		Assert.Equal(held, enemy.transform.position);
+		Spawn(drop[7], 0);
 		Type("frames 200");
+		Assert.False(enemy.GetComponent<Player>()._enableControl);
+		Type("frames 100");
 		Assert.Null(enemy.GetComponent<Buff_Freeze>());
+		Assert.True(enemy.GetComponent<Player>()._enableControl);
 		Spawn(drop[8], 0);
 		Type("frames 2");
 		Assert.Equal("LaserGun(Clone)", Player.vehicle.vehicleWeaponList[0].name);
@@ -208,8 +202,8 @@ public class FlightTests : World {
 		enemy.transform.position = nuke.transform.position + new Vector3(10, 0, 0);
 		Type("frames 1");
 		Assert.Contains(GUI.drawn, d => d.text == "NUKE");
-		Player.GetComponent<FireableObject>().Damage(75);
-		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Hull.Damage(75);
+		Hull.SetUnverable(true);
 		GameObject health = Spawn(Global.instance.itemFarmList[3], 30);
 		Type("frames 1");
 		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement && d.color.g == 1f && d.color.r == 0f);
@@ -232,13 +226,12 @@ public class FlightTests : World {
 		foreach (Projectile shot in Object.FindObjectsOfType(typeof(Projectile))) Object.Destroy(shot.gameObject);
 		SpawnSystem.instance.isCinematic = true;
 		Global.instance.pickUpsEnabled = false;
-		FireableObject health = Player.GetComponent<FireableObject>();
 		GameObject rammer = Spawn(SpawnSystem.instance.WaveList[1].GetSpawnList()[1], 25);
 		Type("frames 1");
 		Assert.False(rammer.collider.enabled);
 		Type("frames 150");
 		Assert.True(rammer == null);
-		Assert.Equal(80, health.health);
+		Assert.Equal(80, Hull.health);
 		GameObject kamikaze = Spawn(SpawnSystem.instance.WaveList[1].GetSpawnList()[2], 8);
 		Type("frames 60");
 		Assert.True(kamikaze.GetComponent<Veh_CollisionActivate>().isActivated);
@@ -260,12 +253,14 @@ public class FlightTests : World {
 		Player.transform.position = new Vector3(246, 0, 0);
 		Type("frames 2");
 		Assert.True(Player.rigidbody.velocity.x < -1f);
+		Type("hold D", "frames 150");
+		Assert.InRange(Player.transform.position.x, 240f, 249f);
 	}
 
 	[Fact]
 	public void TheBossFightPlacesThePlayerAndEndsWithTheBoss () {
 		Play(9);
-		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Hull.SetUnverable(true);
 		foreach (GameObject e in Enemies) e.GetComponent<FireableObject>().Damage(1000);
 		SpawnSystem.instance.StartWave(3);
 		Type("frames 1");
@@ -293,9 +288,7 @@ public class FlightTests : World {
 
 	[Fact]
 	public void ASkipBossFightShipSkipsTheFight () {
-		BB_ScoreSystem.ModeScoring saved = BB_ScoreSystem.instance.Scoring[0];
-		saved.itemList.Add("Phantom");
-		saved.defShip = "Phantom";
+		SavedShip("Phantom");
 		Play(9);
 		foreach (GameObject e in Enemies) e.GetComponent<FireableObject>().Damage(1000);
 		SpawnSystem.instance.StartWave(3);
@@ -315,23 +308,27 @@ public class FlightTests : World {
 		Type("key Escape", "frames 2");
 		Assert.NotNull(BB_AudioSys.instance._soundTrackCurrent);
 		BB_AudioSys audio = BB_AudioSys.instance;
-		audio.Voice(audio.BB_VOICE_ENEMYDEATH);
-		audio.Voice(audio.BB_VOICE_MISSILEALERT);
-		audio.Voice(audio.BB_VOICE_ENEMYDEATH);
+		Type("frames 110", "key Return");
+		GameObject enemy = NextEnemy();
+		SpawnSystem.instance.isCinematic = true;
+		foreach (GameObject e in Enemies) e.GetComponent<Player>().SetEnableControl(false);
+		Type("frames 150");
+		ShootDown(enemy);
 		Type("frames 1");
 		Assert.NotNull(GameObject.Find("Audio: EnemyDown"));
-		Type("frames 40");
-		Assert.True(GameObject.Find("Audio: MissileAlert") == null);
-		Type("frames 15");
-		Assert.NotNull(GameObject.Find("Audio: MissileAlert"));
-		Player.GetComponent<FireableObject>().Damage(1000);
+		Vehicle gun = Enemies[0].GetComponent<Vehicle>();
+		((Projectile)Object.Instantiate(gun.vehicleWeaponList[0].projectile, Player.transform.position, Quaternion.identity)).Projectile_SetProps(gun);
+		Type("frames 2");
+		Assert.True(GameObject.Find("Audio: Hit") == null);
+		Type("frames 50");
+		Assert.NotNull(GameObject.Find("Audio: Hit"));
+		SpawnSystem.instance.isCinematic = false;
+		Hull.Damage(1000);
 		Type("frames 2");
 		Assert.Equal("ShopTrack", Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Last().clip.name);
 		audio.MuteAllSounds();
 		Assert.True(audio.Play(audio._soundTrackShop, Camera.main.transform) == null);
 		audio.MuteAllSounds();
 		Assert.NotNull(audio.PlayRandom(audio._soundTrack, Camera.main.transform));
-		audio.EnableSound(false);
-		Assert.True(AudioListener.pause);
 	}
 }

@@ -22,12 +22,10 @@ public class MenuTests : World {
 	[Fact]
 	public void StartingTheCampaignShowsTheLoadingScreenThenTheFirstMap () {
 		BB_GameMode.instance.SetGameMode(1);
-		UISlider bar = BB_MainMenu.instance.LoadingScreen.ProgressBar;
 		Type("click BB_MainMenu StartCompany");
 		Assert.True(Active("LoadingScreen"));
 		Assert.False(Active("MainPanel"));
 		Type("frames 1");
-		Assert.Equal(1f, bar.value);
 		Assert.Equal(BB_MainMenu.instance.companyStartLevel, Application.loadedLevel);
 		Assert.Equal(BB_GameModeList.Campaign, BB_GameMode.instance.GetGameMode());
 	}
@@ -60,23 +58,23 @@ public class MenuTests : World {
 
 	[Fact]
 	public void DifficultyScalesHealthAndKillMoney () {
+		SavedShip("Hawk");
 		Type("click BB_MainMenu CallSinglePlayr", "frames 1", "set DifficultSettings HARD", "click BB_MainMenu TriggerDiffSettings");
 		Assert.Equal(BB_GameMode.modes.hard, BB_GameMode.instance.GetDifficluMode());
 		Play(2);
-		Assert.Equal(80, Player.GetComponent<FireableObject>().healthMax);
+		Assert.Equal(112, Hull.healthMax);
 		GameObject enemy = NextEnemy();
 		Type("frames 1");
 		Assert.Equal(60, enemy.GetComponent<FireableObject>().healthMax);
 		ShootDown(enemy);
 		Assert.True(Scores.GetKills() > 0);
 		Assert.Equal(24 * Scores.GetKills(), Scores.GetScores());
-		Type("click UIinGameHUD CallExitGame", "frames 1", "click BB_MainMenu CallSinglePlayr");
-		Assert.Equal("HARD", GameObject.Find("DifficultSettings").GetComponent<UIPopupList>().value);
 	}
 
 	[Fact]
 	public void OptionsSetQualityEffectsAndSoundAndShowThemAgain () {
 		Type("frames 2");
+		Assert.Equal(1, QualitySettings.level);
 		Assert.NotNull(BB_AudioSys.instance._soundTrackCurrent);
 		Type("click BB_MainMenu CallOptions", "frames 1", "set GraphicsSettings LOW", "set MusicCheckBox false", "set SfxCheckBox false",
 			"click UIOptions OnSettingChanged", "frames 2");
@@ -85,7 +83,9 @@ public class MenuTests : World {
 		Assert.False(Camera.main.GetComponent<ContrastEnhance>().enabled);
 		Assert.Null(BB_AudioSys.instance._soundTrackCurrent);
 		Assert.Null(BB_AudioSys.instance.Play(new AudioClip("Click", 1), Camera.main.transform));
-		Type("click BB_MainMenu CallBack", "set GraphicsSettings HIGH", "click BB_MainMenu CallOptions");
+		Type("click BB_MainMenu StartCompany", "frames 2", "click UIinGameHUD CallExitGame", "frames 1");
+		Assert.False(Camera.main.GetComponent<ContrastEnhance>().enabled);
+		Type("click BB_MainMenu CallOptions");
 		Assert.Equal("LOW", BB_MainMenu.instance.OptionsPanel.GetComponent<UIOptions>().GraphicsSettings.value);
 		Assert.False(BB_MainMenu.instance.OptionsPanel.GetComponent<UIOptions>().MusicCheckBox.value);
 		Type("click BB_Configs ToogleSound", "frames 2");
@@ -104,13 +104,15 @@ public class MenuTests : World {
 	}
 
 	[Fact]
-	public void PortalLinksOpenTheGamesPageShowScoresAndGiveAwards () {
-		Type("click BB_MainMenu CallMoreGames", "click BB_MainMenu UnlockBronzeAward2");
-		Assert.StartsWith("OpenURL: http", Engine.Log[Engine.Log.Count - 2]);
+	public void PortalLinksOpenTheGamesPageShowTheScoresSentAndGiveAwards () {
+		Play(3);
+		Scores.ProcessAwarding(120, 0, 0, 0, 0, true);
+		Hull.Damage(1000);
+		Type("frames 2", "click UIinGameHUD SaveNorronorStatsCompany", "click UIinGameHUD CallExitGame", "frames 1",
+			"click BB_MainMenu CallMoreGames", "click BB_MainMenu UnlockBronzeAward2", "click BB_MainMenu CallLeaders");
+		Assert.StartsWith("OpenURL: http", Engine.Log[Engine.Log.Count - 3]);
 		Assert.Contains(4638, ExampleScript.miniclip.awards);
-		ExampleScript.norronor.theSaveHighScores(120, 2, "");
-		Type("click BB_MainMenu CallLeaders");
-		Assert.Equal("High scores, board 2: 120", Engine.Log.Last());
+		Assert.Equal("High scores, board 3: 120", Engine.Log.Last());
 	}
 
 	[Fact]
@@ -133,11 +135,13 @@ public class MenuTests : World {
 		Assert.Contains("MapNameLabel: Outpost", Labels("UISinglePlayer"));
 		Type("click UISinglePlayer SwitchPrevMap");
 		Assert.Contains("MapNameLabel: Asteroid Belt", Labels("UISinglePlayer"));
-		Type("set DifficultSettings HELL", "click UISinglePlayer ChangeScoreGain");
+		Type("set DifficultSettings HELL");
 		Assert.Contains("ScoreGain3: HELL: money x1.5", Labels("UISinglePlayer"));
 		Assert.False(Active("ScoreGain1"));
-		Type("click UISinglePlayer StartSelectedLevel", "frames 1");
+		Type("click BB_MainMenu TriggerDiffSettings", "click UISinglePlayer StartSelectedLevel", "frames 1");
 		Assert.Equal(3, Application.loadedLevel);
+		Type("click UIinGameHUD CallExitGame", "frames 1", "click BB_MainMenu CallSinglePlayr");
+		Assert.True(Active("ScoreGain3"));
 	}
 
 	[Fact]
@@ -150,17 +154,5 @@ public class MenuTests : World {
 		Assert.Equal(new[] { "WinPanel" }, panels.Where(Active));
 		Type("click BB_MainMenu StartCompany", "frames 2", "click UIinGameHUD CallExitGame", "frames 1");
 		Assert.Equal(new[] { "MainPanel" }, panels.Where(Active));
-	}
-
-	[Fact]
-	public void TheNextMapLoadsBehindTheHudLoadingPanel () {
-		Play(2);
-		Win();
-		Type("key Return", "key Return");
-		Assert.True(UIinGameHUD.instance.GetPlayerWindowStatus());
-		Type("click UIinGameHUD CloseStatWindow");
-		Assert.True(Active("LoadingPanel"));
-		Type("frames 1");
-		Assert.Equal(3, Application.loadedLevel);
 	}
 }

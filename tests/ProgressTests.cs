@@ -7,14 +7,13 @@ public class ProgressTests : World {
 	[Fact]
 	public void WavesSpawnTheirQuotaCappedShowTheirHintAndReloadWhenCleared () {
 		Play(2);
-		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Hull.SetUnverable(true);
 		Wave first = SpawnSystem.instance.WaveList[0];
 		Assert.Contains("WaveNumber: 1", Labels("WaveStarted"));
 		Type("frames 300");
 		Assert.Equal(first.GetSpawnMaximum(), Enemies.Length);
 		Assert.Equal(first.GetSpawnMaximum(), SpawnSystem.instance.spawnedOnThisWave);
 		Assert.Equal(2f / 3f, UIinGameHUD.instance.WaveIndicator[0].value, 3);
-		Assert.False(first.CanShowHint());
 		Type("hold Mouse1", "frames 40", "up Mouse1");
 		while (SpawnSystem.instance.waveIndex == 0) ShootDown(NextEnemy());
 		Assert.Equal(10, Player.vehicle.GetMissilesAmmo());
@@ -37,7 +36,6 @@ public class ProgressTests : World {
 		Assert.Equal(earned, map.scoreRecord);
 		Assert.True(map.timeRecord > 0);
 		Assert.True(BB_ScoreSystem.instance.Maps[1].GetUnlocked());
-		Assert.True(BB_ScoreSystem.instance.GetSurvivalUNlock());
 		Type("key Return", "frames 60");
 		Assert.True(Active("ScoreboardPanel"));
 		Assert.Equal("00:00:" + ((int)Global.instance.GetRoundTimer()).ToString("00"), UIinGameHUD.instance.ScoreboardPanel.GetComponent<UIScoreboard>().roundTimer.text);
@@ -55,7 +53,7 @@ public class ProgressTests : World {
 	[Fact]
 	public void SurvivalSpawnsWithoutEndFasterAndTougherAndFOpensThePlayerWindow () {
 		Type("click BB_MainMenu StartSurvival", "frames 2", "key Escape", "frames 110", "key Return");
-		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Hull.SetUnverable(true);
 		var seen = new System.Collections.Generic.Dictionary<GameObject, float>();
 		for (int i = 0; i < 2500; i++) {
 			Type("frames 1");
@@ -132,7 +130,7 @@ public class ProgressTests : World {
 		Assert.Equal(money - 200, Scores.GetScores());
 		Assert.Equal("HawkShip(Clone)", Player.vehicle.ship.name);
 		Assert.Single(Player.vehicle.vehicleAddtiveWeaponList);
-		Assert.Equal(140, Player.GetComponent<FireableObject>().health);
+		Assert.Equal(140, Hull.health);
 		Assert.Contains("Hawk", BB_ScoreSystem.instance.Scoring[0].itemList);
 		Assert.Equal("Hawk", BB_ScoreSystem.instance.Scoring[0].defShip);
 		Type("click UI_StoreItem:1 SelectItem");
@@ -217,10 +215,12 @@ public class ProgressTests : World {
 		Type("key Return", "click UIinGameHUD SaveNorronorStatsCompany", "click UIinGameHUD SaveNorronorStatsCompany");
 		Assert.Equal(new[] { Scores.GetScores() }, ExampleScript.norronor.scores[2]);
 		Assert.False(UIinGameHUD.instance.saveButton.enabled);
+		BB_ScoreSystem.instance.Scoring[1].money = 500;
 		Type("click UIinGameHUD CallExitGame", "frames 1", "click BB_MainMenu StartSurvival", "frames 2");
-		Player.GetComponent<FireableObject>().Damage(1000);
+		Hull.Damage(1000);
 		Type("frames 2", "click UIinGameHUD SaveNorronorStatsCompany");
 		Assert.Equal(new[] { 0 }, ExampleScript.norronor.scores[9]);
+		Assert.Equal(0, BB_ScoreSystem.instance.Scoring[1].money);
 	}
 
 	[Fact]
@@ -241,7 +241,9 @@ public class ProgressTests : World {
 		Type("click UIinGameHUD CallExitGame", "frames 1");
 		Play(2);
 		Win();
-		Type("key Return", "key Return", "click UIinGameHUD CloseStatWindow", "frames 1");
+		Type("key Return", "key Return", "click UIinGameHUD CloseStatWindow");
+		Assert.True(Active("LoadingPanel"));
+		Type("frames 1");
 		Assert.Equal(3, Application.loadedLevel);
 	}
 

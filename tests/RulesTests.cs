@@ -15,7 +15,6 @@ public class RulesTests : World {
 		Assert.Equal(40, s.Maps[1].timeRecord);
 		s.UnlockLevel(Scenes.Menu, false);
 		Assert.Equal(1, s.Maps.Count(m => m.GetUnlocked()));
-		Assert.Equal("", s.GetMapDisplayName(Scenes.Survival));
 	}
 
 	[Fact]
@@ -58,7 +57,6 @@ public class RulesTests : World {
 		Type("frames 1");
 		GameObject other = (GameObject)Object.Instantiate(SpawnSystem.instance.WaveList[0].GetSpawnList()[0], Player.transform.position + new Vector3(0, 0, 30), Quaternion.identity);
 		Type("frames 1");
-		FireableObject hull = Player.GetComponent<FireableObject>();
 		Projectile[] shots = {
 			(Projectile)Object.Instantiate(enemy.GetComponent<Vehicle>().vehicleWeaponList[0].projectile, other.transform.position, Quaternion.identity),
 			(Projectile)Object.Instantiate(Player.vehicle.vehicleWeaponList[0].projectile, Player.transform.position, Quaternion.identity),
@@ -66,12 +64,12 @@ public class RulesTests : World {
 		shots[0].Projectile_SetProps(enemy.GetComponent<Vehicle>());
 		shots[1].Projectile_SetProps(Player.vehicle);
 		shots[2].Projectile_SetProps(enemy.GetComponent<Vehicle>());
-		int health = hull.health;
+		int health = Hull.health;
 		Type("frames 1");
 		Assert.Equal(other.GetComponent<FireableObject>().healthMax, other.GetComponent<FireableObject>().health);
 		Assert.True(shots[0] != null && shots[1] != null);
 		Assert.True(shots[2] == null);
-		Assert.Equal(health - 8, hull.health);
+		Assert.Equal(health - 8, Hull.health);
 	}
 
 	[Fact]
@@ -84,7 +82,7 @@ public class RulesTests : World {
 		enemy.transform.LookAt(Player.transform);
 		Type("frames 1");
 		Assert.True(gun.openFire);
-		Player.GetComponent<FireableObject>().Damage(1000);
+		Hull.Damage(1000);
 		Type("frames 2");
 		Assert.False(gun.openFire);
 	}

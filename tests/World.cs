@@ -32,7 +32,14 @@ public abstract class World : IDisposable {
 	protected bool Active (string name) { return GameObject.Find(name) != null; }
 	protected Player Player { get { return Global.instance.GetGlobalPlayer(); } }
 	protected PropScoring Scores { get { return Player.GetComponent<PropScoring>(); } }
+	protected FireableObject Hull { get { return Player.GetComponent<FireableObject>(); } }
 	protected GameObject[] Enemies { get { return SpawnSystem.instance.ObjectsList.Where(e => e != null).ToArray(); } }
+
+	// A ship bought and equipped in an earlier session.
+	protected void SavedShip (string ship) {
+		BB_ScoreSystem.instance.Scoring[0].itemList.Add(ship);
+		BB_ScoreSystem.instance.Scoring[0].defShip = ship;
+	}
 
 	// A map from the menu, past its intro and, where there is one, its tutorial.
 	protected void Play (int level) {
@@ -63,7 +70,7 @@ public abstract class World : IDisposable {
 
 	// Shoots down every wave of the map until it is won.
 	protected void Win () {
-		Player.GetComponent<FireableObject>().SetUnverable(true);
+		Hull.SetUnverable(true);
 		for (int i = 0; i < 40 && !SpawnSystem.instance.gameIsWin; i++) {
 			if (Enemies.Length > 0) ShootDown(Enemies[0]);
 			else Engine.Frames(10);

@@ -96,11 +96,15 @@ namespace UnityEngine {
 
 	public class Texture2D : Texture {
 		public TextureWrapMode wrapMode;
+		Color[] pixels;
 		public Texture2D (int width, int height) {
 			this.width = width;
 			this.height = height;
+			pixels = new Color[width * height];
 		}
-		public void SetPixel (int x, int y, Color color) { }
+		public void SetPixel (int x, int y, Color color) { pixels[y * width + x] = color; }
+		public Color GetPixel (int x, int y) { return pixels[y * width + x]; }
+		// Nothing is drawn, so there is nothing to upload.
 		public void Apply () { }
 	}
 

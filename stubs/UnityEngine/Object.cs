@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 	public class Object {
@@ -116,6 +117,7 @@ namespace UnityEngine {
 		public T GetComponent<T> () where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent (Type type) { return go.GetComponent(type); }
 		public Component GetComponent (string type) { return go.GetComponent(type); }
+		public T[] GetComponents<T> () where T : Component { return go.components.OfType<T>().ToArray(); }
 		public void SendMessage (string method) { go.SendMessage(method); }
 		public void SendMessage (string method, object value) { go.SendMessage(method, value); }
 

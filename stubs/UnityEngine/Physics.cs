@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics: rigidbodies moved by forces, drag and frozen axes;
-// sphere and box colliders that report when a pair begins to overlap; ray casts. No collision
-// response: bodies pass through each other.
+// sphere and box colliders that report when a pair begins to overlap; ray casts. The one collision
+// response: a body's sphere is kept out of a solid box that has no rigidbody (the level's edge).
+// Bodies pass through each other.
 using System;
 using System.Collections.Generic;
 
@@ -137,6 +138,8 @@ namespace UnityEngine {
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
 					now.Add(pair);
 					if (!touching.Contains(pair)) Begin(a, b);
+					KeepOut(a, b);
+					KeepOut(b, a);
 				}
 			}
 			touching = now;
@@ -150,6 +153,25 @@ namespace UnityEngine {
 				if (a) a.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject });
 				if (b) b.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject });
 			}
+		}
+
+		// Puts the body's sphere just inside the box's surface, so the pair still touches, and drops
+		// its velocity into the box. A centre inside the box leaves through the nearest side.
+		static void KeepOut (Collider body, Collider wall) {
+			SphereCollider s = body as SphereCollider;
+			BoxCollider box = wall as BoxCollider;
+			if (s == null || box == null || body.isTrigger || wall.isTrigger || body.rigidbody == null || wall.rigidbody != null) return;
+			Vector3 c = body.transform.position, p = box.Closest(c), n = c - p;
+			if (n.sqrMagnitude < 1e-8f) {
+				Vector3 d = c - wall.transform.position;
+				float x = box.size.x / 2 - Math.Abs(d.x), z = box.size.z / 2 - Math.Abs(d.z);
+				n = x < z ? new Vector3(Math.Sign(d.x), 0, 0) : new Vector3(0, 0, Math.Sign(d.z));
+				p = c + n * Math.Min(x, z);
+			}
+			n = n.normalized;
+			body.transform.position = p + n * (s.radius * 0.99f);
+			float into = Vector3.Dot(body.rigidbody.velocity, n);
+			if (into < 0f) body.rigidbody.velocity -= n * into;
 		}
 
 		public static bool Raycast (Ray ray, out RaycastHit hit) {
