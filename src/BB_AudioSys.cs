@@ -77,7 +77,7 @@ public class BB_AudioSys : MonoBehaviour {
 		EnableSkipSound(false);
 		if (_soundTrackCurrent != null) {
 			_soundTrackCurrent.Stop();
-	       	GameObject.Destroy(_soundTrackCurrent);
+	       	GameObject.Destroy(_soundTrackCurrent.gameObject);
 	       	_soundTrackCurrent = null;
 		}
 		if (_soundTrackShop != null) {
@@ -201,7 +201,7 @@ public class BB_AudioSys : MonoBehaviour {
 		if (!state) {
 			if (_soundTrackCurrent != null) {
 				_soundTrackCurrent.Stop();
-		       	GameObject.Destroy(_soundTrackCurrent);
+		       	GameObject.Destroy(_soundTrackCurrent.gameObject);
 		       	_soundTrackCurrent = null;
 			}
 		}

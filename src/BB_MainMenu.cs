@@ -52,12 +52,12 @@ public class BB_MainMenu : MonoBehaviour {
 			// to the last is unlocked, the last one starts.
 			if (BB_ScoreSystem.instance.Maps.Length > i+1){
 				if (BB_ScoreSystem.instance.Maps[i].GetUnlocked() && !BB_ScoreSystem.instance.Maps[i+1].GetUnlocked()) {
-					// If the first map is locked, nothing starts.
+					// If no map is unlocked, nothing starts.
 					StartCustomLevel(BB_ScoreSystem.instance.Maps[i].levelIndex); // Start level before locked
 					break;	
 				}
 			}
-			else // Last Map & Unlocked
+			else if (BB_ScoreSystem.instance.Maps[i].GetUnlocked()) // Last Map & Unlocked
 			{
 				BB_GameMode.instance.SetGameMode(0); // Company mode
 				StartCustomLevel(BB_ScoreSystem.instance.Maps[BB_ScoreSystem.instance.Maps.Length-1].levelIndex); // Start level as last

@@ -29,10 +29,9 @@ public class Map {
 			int challengesCount = challenges.Length;
 			int challengesCompleted = 0;
 			foreach (Challenge granted in challenges)
-				challengesCompleted += System.Convert.ToInt32(granted.OnChallengeLogic());
+				challengesCompleted += System.Convert.ToInt32(granted.OnChallengeLogic() || granted.GetCompleted());
 			Debug.Log("Challenges " + challengesCount + "/" + challengesCompleted);
-			// The total is reached only if every challenge completes in this one call, since
-			// completed ones are not counted.
+			// Challenges completed on earlier calls count toward the total too.
 			if (challengesCompleted == challengesCount) {
 				Debug.Log("Challenges Completed. rewars");
 				// Give Reward Challenges

@@ -137,8 +137,9 @@ public class SpawnSystem : MonoBehaviour {
 				// about 73 spawns.
 				if(ObjectsList.Count < 30 && survivalTimer > survivalTimerMax){
 					// Only the first survivalUpgradeShip prefabs are picked, so the pool starts at
-					// 5 and grows by one every 60 seconds up to the full list.
-					SpawnRandomObject(SurvivalList.ToArray(), survivalUpgradeShip, survivalUpgradeHPFactor);
+					// 5 (or the whole list when shorter) and grows by one every 60 seconds up to the
+					// full list.
+					SpawnRandomObject(SurvivalList.ToArray(), Mathf.Min(survivalUpgradeShip, SurvivalList.Count), survivalUpgradeHPFactor);
 					survivalTimer					= 0;
 					survivalTimerMax				-= 0.015f;
 					if(survivalTimerMax < 0.4f) {
@@ -326,14 +327,12 @@ public class SpawnSystem : MonoBehaviour {
 
 			if(Global.instance.CanLoadNextLevel()){
 				UIinGameHUD.instance.ShowPlayerWindow(true);
+				// Only the player window pauses; the next level starts unpaused.
+				Global.instance.PauseGame(true);
 			} else {
 				Global.instance.PauseGame(false);
 				ToNextLevel();
 			}
-
-			// Runs on both branches, so the game is left paused even after ToNextLevel has
-			// unpaused it.
-			Global.instance.PauseGame(true);
 
 		} else {
 			if(UIinGameHUD.instance.GetPlayerWindowStatus()){

@@ -61,7 +61,7 @@ public class Target3DArrow : MonoBehaviour {
 	/// </summary>
 	void UpdateArrow () {
 		// With no enemy alive the arrow mesh is hidden.
-		mesh.active = (target != null);
+		mesh.enabled = (target != null);
 
 		if(target != null) {
 			transform.LookAt(target.transform);

@@ -200,7 +200,7 @@ public class UIinGameHUD : MonoBehaviour
 				{
 					// Enemies are drawn red and teammates green; the current target then overrides
 					// this with a blinking red.
-					if (pl.Player_GetTeam() != vehicle.GetPlayer().Player_GetTeam())
+					if (vehicle == null || pl.Player_GetTeam() != vehicle.GetPlayer().Player_GetTeam())
 					{
 						SetCustomColor(1, 0, 0);
 					}
@@ -208,7 +208,7 @@ public class UIinGameHUD : MonoBehaviour
 					{
 						SetCustomColor(0, 1, 0);
 					}
-					if (vehicle.GetTarget() != null && t == vehicle.GetTarget().gameObject)
+					if (vehicle != null && vehicle.GetTarget() != null && t == vehicle.GetTarget().gameObject)
 					{
 					
 						
@@ -359,7 +359,7 @@ public class UIinGameHUD : MonoBehaviour
 		}
 		// During a boss fight the cursor is tinted cyan; otherwise it is yellow and scaled with
 		// ScaleAndCrop.
-		if (vehicle.bossFightWith != null)
+		if (vehicle != null && vehicle.bossFightWith != null)
 		{
 			SetCustomColor(0, 1, 1, 1);
 			// Mouse y is flipped because Input counts from the bottom and GUI counts from the top
@@ -400,11 +400,15 @@ public class UIinGameHUD : MonoBehaviour
 			blackTexture.Apply();
 
 			GUI.DrawTexture(rect, blackTexture);
+			Destroy(blackTexture);
 		}
 		else
 		{
-			// The unfilled branch draws only the top edge of the rectangle.
+			// The unfilled branch draws the four edges of the rectangle.
 			Drawing.DrawLine(new Vector2(rect.left, rect.top), new Vector2(rect.left + rect.width, rect.top), color, 1);
+			Drawing.DrawLine(new Vector2(rect.left + rect.width, rect.top), new Vector2(rect.left + rect.width, rect.top + rect.height), color, 1);
+			Drawing.DrawLine(new Vector2(rect.left + rect.width, rect.top + rect.height), new Vector2(rect.left, rect.top + rect.height), color, 1);
+			Drawing.DrawLine(new Vector2(rect.left, rect.top + rect.height), new Vector2(rect.left, rect.top), color, 1);
 
 		}
 	}

@@ -312,17 +312,16 @@ public class Vehicle : MonoBehaviour {
 					// The signed yaw is scaled so 18 degrees or more gives full turn, e.g. 9
 					// degrees yields 0.5.
 					rigidbody.AddTorque(new Vector3(0, Mathf.Clamp(10f * eulerToTarget.y / 180, -1f, 1f) * ship.vehicleAccesSpeed.y , 0));
+
+					// Read only on a hit; when the raycast misses, the last turn and aim point are kept.
+					Quaternion q									= Quaternion.LookRotation(transform.InverseTransformDirection((hit.point - transform.position).normalized), Vector3.up);
+
+					eulerToTarget									= q.eulerAngles;
+					// Maps yaw from 0..360 to -180..180 so the torque sign follows the turn direction.
+					eulerToTarget.y									= Mathf.DeltaAngle (0, eulerToTarget.y);
+
+					mousePooint										= hit.point;
 				}
-
-				// Reads hit.point even when the raycast missed, in which case hit holds default
-				// values.
-				Quaternion q									= Quaternion.LookRotation(transform.InverseTransformDirection((hit.point - transform.position).normalized), Vector3.up);
-
-				eulerToTarget									= q.eulerAngles;
-				// Maps yaw from 0..360 to -180..180 so the torque sign follows the turn direction.
-				eulerToTarget.y									= Mathf.DeltaAngle (0, eulerToTarget.y);
-
-				mousePooint										= hit.point;
 
 				if (ship.useWeaponAIM) {
 
@@ -680,7 +679,7 @@ public class Vehicle : MonoBehaviour {
 	
 	public void CheckAutodestroy() {
 		
-		if (vehicleUseAutodestroy) {
+		if (vehicleUseAutodestroy && !isKilled) {
 
 			vehicleAutoDestroyTimer -= Time.deltaTime;
 
@@ -869,9 +868,9 @@ public class Vehicle : MonoBehaviour {
 
 			int offset											= Random.Range(-180, 180);
 
-			// The bound is redrawn every pass and Random.Range on ints excludes the maximum, so at
-			// most collisionSpawnCount - 1 objects appear, and none when it is 1.
-			for (int i = 0; i < Random.Range(1, collisionSpawnCount); i++) {
+			// The count is drawn once and Random.Range on ints excludes the maximum, so at most
+			// collisionSpawnCount - 1 objects appear.
+			for (int i = 0, count = Random.Range(1, collisionSpawnCount); i < count; i++) {
 
 				int id											= Random.Range(0, vehicleCollisionSpawnObjects.Length);
 

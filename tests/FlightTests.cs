@@ -76,18 +76,30 @@ public class FlightTests : World {
 		Assert.True(Vector3.Distance(enemy.transform.position, Player.transform.position) < 40f);
 		Target3DArrow arrow = GameObject.Find("Arrow").GetComponent<Target3DArrow>();
 		Assert.Equal(enemy, arrow.target);
-		Assert.True(arrow.mesh.active);
+		Assert.True(arrow.mesh.enabled);
 		enemy.transform.position = Player.transform.position + Player.transform.forward * 20;
 		Type("frames 1");
 		Assert.Equal(enemy.GetComponent<Vehicle>(), Player.vehicle.GetTarget());
 		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement && d.color.a < 1f);
+		UIinGameHUD.instance.vehicle = null;
+		Type("frames 1");
+		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.mouse);
+		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.secTargetElement);
 		Color blue = new Color(0, 0, 1);
 		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), blue, true);
 		UIinGameHUD.DrawRectangle(new Rect(10, 20, 30, 40), blue);
-		Assert.Equal(new[] { "Texture", "Line" }, GUI.drawn.Skip(GUI.drawn.Count - 2).Select(d => d.kind));
-		Assert.Equal(blue, ((Texture2D)GUI.drawn[GUI.drawn.Count - 2].texture).GetPixel(0, 0));
+		Assert.Equal(new[] { "Texture", "Line", "Line", "Line", "Line" }, GUI.drawn.Skip(GUI.drawn.Count - 5).Select(d => d.kind));
+		Assert.Equal(blue, ((Texture2D)GUI.drawn[GUI.drawn.Count - 5].texture).GetPixel(0, 0));
 		Type("frames 200");
 		Assert.True(Hull.health < 100);
+		arrow.mesh = arrow.gameObject.AddComponent<MeshRenderer>();
+		foreach (GameObject e in Enemies) e.GetComponent<FireableObject>().Damage(1000);
+		Type("frames 1");
+		Assert.False(arrow.mesh.enabled);
+		GameObject next = NextEnemy();
+		Type("frames 1");
+		Assert.Equal(next, arrow.target);
+		Assert.True(arrow.mesh.enabled);
 	}
 
 	[Fact]
@@ -250,6 +262,11 @@ public class FlightTests : World {
 		Assert.Contains(GUI.drawn, d => d.texture == UIinGameHUD.instance.curTargetElement);
 		Type("frames 450");
 		Assert.All(shards, s => Assert.True(s == null));
+		Vehicle timed = Spawn(SpawnSystem.instance.WaveList[2].GetSpawnList()[0].GetComponent<Vehicle>().vehicleCollisionSpawnObjects[0], 20).GetComponent<Vehicle>();
+		timed.fakeDestroy = true;
+		timed.vehicleAutoDestroyTimer = 0.1f;
+		Type("frames 20");
+		Assert.Equal(1, Object.FindObjectsOfType(typeof(TimeOutDestroy)).Count(e => e.name == "Explosion(Clone)"));
 		Player.transform.position = new Vector3(246, 0, 0);
 		Type("frames 2");
 		Assert.True(Player.rigidbody.velocity.x < -1f);

@@ -32,6 +32,10 @@ public class MenuTests : World {
 
 	[Fact]
 	public void ContinueStartsTheLastMapBeforeTheFirstLockedOne () {
+		BB_ScoreSystem.instance.Maps[0].DefaultUnlocked = false;
+		Type("click BB_MainMenu ContinueGame", "frames 1");
+		Assert.Equal(Scenes.Menu, Application.loadedLevel);
+		BB_ScoreSystem.instance.Maps[0].DefaultUnlocked = true;
 		BB_ScoreSystem.instance.UnlockLevel(3, false);
 		BB_ScoreSystem.instance.UnlockLevel(4, false);
 		BB_ScoreSystem.instance.UnlockLevel(6, false);
@@ -149,7 +153,9 @@ public class MenuTests : World {
 		Play(9);
 		Win();
 		Assert.True(BB_GameMode.instance.gameIsWinned);
-		Type("key Return", "key Return", "frames 1");
+		Type("key Return", "key Return");
+		Assert.Equal(1f, Time.timeScale);
+		Type("frames 1");
 		Assert.Equal(Scenes.Menu, Application.loadedLevel);
 		Assert.Equal(new[] { "WinPanel" }, panels.Where(Active));
 		Type("click BB_MainMenu StartCompany", "frames 2", "click UIinGameHUD CallExitGame", "frames 1");

@@ -67,6 +67,11 @@ public class ProgressTests : World {
 		Type("key F");
 		Assert.False(UIinGameHUD.instance.GetPlayerWindowStatus());
 		Assert.Equal(1f, Time.timeScale);
+		foreach (GameObject e in Enemies) e.GetComponent<FireableObject>().Damage(1000);
+		SpawnSystem.instance.SurvivalList.RemoveRange(2, 5);
+		Type("frames 200");
+		Assert.NotEmpty(Enemies);
+		Assert.All(Enemies, e => Assert.Contains(e.name, new[] { "Fighter(Clone)", "Rammer(Clone)" }));
 	}
 
 	[Fact]

@@ -265,7 +265,12 @@ namespace UnityEngine {
 			if (o == null) return;
 			GameObject go = o as GameObject;
 			if (go == null) {
-				Component c = (Component)o;
+				Component c = o as Component;
+				// An asset such as a texture is only marked destroyed.
+				if (c == null) {
+					o.destroyed = true;
+					return;
+				}
 				if (c is Transform) {
 					DestroyNow(c.gameObject);
 					return;

@@ -168,6 +168,7 @@ namespace UnityEngine {
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Clamp01 (float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat (float t, float length) { return t - (float)Math.Floor(t / length) * length; }
