@@ -540,7 +540,9 @@ public static class Scenes {
 			h.StartPanel = Panel("StartPanel", t, false);
 			h.DeadPanel = Panel("DeadPanel", t, false, "YOU WERE DESTROYED");
 			h.WinPanel = Panel("WinPanel", t, false, "MISSION COMPLETE - Return to go on, R to play again");
-			h.MainMenuPanel = Panel("MainMenuPanel", t, false, "PAUSED - Continue | Restart | Exit");
+			h.MainMenuPanel = Panel("MainMenuPanel", t, false, "PAUSED - Continue | Restart | Options | Exit");
+			h.OptionsPanel = Panel("OptionsPanel", h.MainMenuPanel.transform, false, "OPTIONS: graphics LOW or HIGH, music, effects");
+			Ui<UIOptions>(h.OptionsPanel.gameObject, o => o.GraphicsSettings = W<UIPopupList>("GraphicsSettings", h.OptionsPanel.transform));
 			h.PauseMenuPanel = Panel("PauseMenuPanel", t, false, "PAUSED");
 			h.tutorialPanel = Panel("tutorialPanel", t, false, "W A S D fly, the mouse aims, left button fires, right button launches missiles. Return to go on");
 			h.LoadingPanel = Panel("LoadingPanel", t, false, "LOADING");

@@ -51,6 +51,7 @@ public class UIinGameHUD : MonoBehaviour
 	public UIPanel Killboard; 
 	public UIPanel PauseMenuPanel;
 	public UIPanel LoadingPanel;
+	public UIPanel OptionsPanel;
 
 	public Texture curTargetElement;
 	public Texture secTargetElement;
@@ -542,7 +543,7 @@ public class UIinGameHUD : MonoBehaviour
 
 	public void CallShowOption()
 	{
-		Global.instance.ExitToMainMenu();
+		OptionsPanel.gameObject.SetActive(true);
 	}
 
 	public void CallContinue()

@@ -371,7 +371,7 @@ public class Vehicle : MonoBehaviour {
 						// Banks the mesh toward the input at up to 150 degrees per second.
 						localRotationZ						= Mathf.MoveTowardsAngle(localRotationZ, vehicleControlAcces.x * vehicleAccesSpeed.x, 150f * Time.deltaTime);
 
-						localMesh.transform.localEulerAngles = new Vector3(transform.rotation.x, transform.rotation.y, transform.rotation.z - localRotationZ);
+						localMesh.transform.localEulerAngles = new Vector3(0, 0, -localRotationZ);
 					}
 
 					if (engineSound != null) {

@@ -132,7 +132,11 @@ public class FlightTests : World {
 		Assert.Equal(0f, Time.timeScale);
 		Type("key P");
 		Assert.Equal(1f, Time.timeScale);
-		Type("key Escape", "click UIinGameHUD CallRestartGame", "frames 1");
+		Type("key Escape", "click UIinGameHUD CallShowOption", "frames 1", "set GraphicsSettings LOW", "click UIOptions OnSettingChanged");
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(Active("OptionsPanel"));
+		Assert.Equal(0, QualitySettings.level);
+		Type("click UIinGameHUD CallRestartGame", "frames 1");
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Equal(0f, Time.timeSinceLevelLoad, 2);
 		Type("frames 1", "key Escape", "click UIinGameHUD CallExitGame", "frames 1");
