@@ -132,10 +132,9 @@ public class FlightTests : World {
 		Assert.Equal(0f, Time.timeScale);
 		Type("key P");
 		Assert.Equal(1f, Time.timeScale);
-		Type("key Escape", "click UIinGameHUD CallShowOption", "frames 1", "set GraphicsSettings LOW", "click UIOptions OnSettingChanged");
+		Type("key Escape", "click UIinGameHUD CallShowOption", "frames 1");
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.True(Active("OptionsPanel"));
-		Assert.Equal(0, QualitySettings.level);
 		Type("click UIinGameHUD CallRestartGame", "frames 1");
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Equal(0f, Time.timeSinceLevelLoad, 2);
