@@ -550,6 +550,7 @@ public class UIinGameHUD : MonoBehaviour
 	{
 		Global.instance.TooglePause();
 		OpenMainMenu(false);
+		OptionsPanel.gameObject.SetActive(false);
 	}
 	public void UIStartWave(int waveNum)
 	{
