@@ -458,6 +458,7 @@ public class UIinGameHUD : MonoBehaviour
 	public void OpenMainMenu(bool isTrue = true)
 	{
 		MainMenuPanel.gameObject.SetActive(isTrue);
+		OptionsPanel.gameObject.SetActive(false);
 		MainMenuPanel.GetComponent<TweenAlpha>().Reset();
 		if (isTrue)
 		{
@@ -550,7 +551,6 @@ public class UIinGameHUD : MonoBehaviour
 	{
 		Global.instance.TooglePause();
 		OpenMainMenu(false);
-		OptionsPanel.gameObject.SetActive(false);
 	}
 	public void UIStartWave(int waveNum)
 	{

@@ -135,7 +135,7 @@ public class FlightTests : World {
 		Type("key Escape", "click UIinGameHUD CallShowOption", "frames 1");
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.True(Active("OptionsPanel"));
-		Type("click UIinGameHUD CallContinue", "key Escape");
+		Type("key Escape", "key Escape");
 		Assert.False(Active("OptionsPanel"));
 		Type("click UIinGameHUD CallRestartGame", "frames 1");
 		Assert.Equal(3, Application.loadedLevel);
