@@ -94,8 +94,8 @@ public class BB_AudioSys : MonoBehaviour {
 		
 		// Returns null for an empty array; a null array throws here.
 		if (clip.Length > 0) {
-			int prama = Random.Range(0,clip.Length);
-			return Play(clip[prama],emitter,volume,pitch,play,loop,true);
+			int randomClip = Random.Range(0,clip.Length);
+			return Play(clip[randomClip],emitter,volume,pitch,play,loop,true);
 		}
 		else
 			return null;

@@ -12,18 +12,17 @@ public class PickUp_Explosion : Pickups_Base
 		base.PickUpEffect(v);
 		Instantiate (ExplodeSfx, transform.position, transform.rotation);
 		// Scans every GameObject in the scene, so cost grows with scene size.
-		Object[] doge = FindObjectsOfType(typeof(GameObject));
-		foreach(Object targe in doge){
-			GameObject obj = (GameObject)targe;
+		Object[] allObjects = FindObjectsOfType(typeof(GameObject));
+		foreach(GameObject obj in allObjects){
 			FireableObject enemy = obj.GetComponent<FireableObject>();
 			if(enemy != null){//if target is enemy
 				// The collector and its teammates are never hit; objects without a Player are
 				// always hit.
 				if(obj != v.gameObject ){
-					Player t1 = obj.GetComponent<Player>();
-					if(t1 != null){
+					Player targetPlayer = obj.GetComponent<Player>();
+					if(targetPlayer != null){
 					 // Assumes the collector has a Player component.
-					 if(t1.Player_GetTeam() == v.GetComponent<Player>().Player_GetTeam()) continue;//check team
+					 if(targetPlayer.Player_GetTeam() == v.GetComponent<Player>().Player_GetTeam()) continue;//check team
 					}
 					// Distance is truncated, so 50.9 counts as 50 and is inside the default range.
 					int dist = (int)Vector3.Distance(obj.transform.position, gameObject.transform.position);

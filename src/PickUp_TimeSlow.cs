@@ -13,20 +13,19 @@ public class PickUp_TimeSlow : Pickups_Base
 		Instantiate (EffectSfx, transform.position, transform.rotation);
 		// Same target rules as the explosion pickup: skips the collector and its team, measures
 		// truncated distance.
-		Object[] doge = FindObjectsOfType(typeof(GameObject));
-		foreach(Object targe in doge){
-			GameObject obj = (GameObject)targe;
+		Object[] allObjects = FindObjectsOfType(typeof(GameObject));
+		foreach(GameObject obj in allObjects){
 			FireableObject enemy = obj.GetComponent<FireableObject>();
 			if(enemy != null){//if target is enemy
 				if(obj != v.gameObject ){
-					Player t1 = (Player)obj.GetComponent<Player>();
-					if(t1 != null){
-						if(t1.Player_GetTeam() == v.GetComponent<Player>().Player_GetTeam()) continue;//check team
+					Player targetPlayer = obj.GetComponent<Player>();
+					if(targetPlayer != null){
+						if(targetPlayer.Player_GetTeam() == v.GetComponent<Player>().Player_GetTeam()) continue;//check team
 					}
 					int dist = (int)Vector3.Distance(obj.transform.position, gameObject.transform.position);
 					if( dist <= EffectDistance ){
 						// Adds the component by name; the string must name an existing script.
-						obj.AddComponent(Effect as string);
+						obj.AddComponent(Effect);
 					}
 				}	
 			}

@@ -89,8 +89,8 @@ public abstract class Pickups_Base : MonoBehaviour
 		// Label is hidden while the HUD forbids it or a menu or tutorial is open.
 		if(!canDraw || UIinGameHUD.instance.MainMenuISOpened() || UIinGameHUD.instance.TutorialIsOpened()) return;//if pause menu opeened
 		AddtionDrawn();
-        Vector3 p4 = Projection(this.transform);
+        Vector3 projection = Projection(this.transform);
 		// Centers the label roughly at 3.4 pixels per character.
-		GUI.Label(new Rect(p4.x - (pickupName.Length * 3.4f), p4.y + 20, 100, 20), pickupName);
+		GUI.Label(new Rect(projection.x - (pickupName.Length * 3.4f), projection.y + 20, 100, 20), pickupName);
 	}
 }

@@ -37,11 +37,11 @@ public class Veh_CollisionActivate : MonoBehaviour
 			// The guard stops repeated activation from spawning more effects or coroutines.
 			if (!isActivated)
 			{
-				GameObject daemonE = Instantiate(ActivateSfx, transform.position, transform.rotation) as GameObject;
-				daemonE.transform.parent = transform;
+				GameObject sfx = Instantiate(ActivateSfx, transform.position, transform.rotation) as GameObject;
+				sfx.transform.parent = transform;
 				collider.enabled = false;
 				vehicle.enableControl = false; 
-				StartCoroutine(WaitAndPrint(timeToDestroy));
+				StartCoroutine(WaitAndKill(timeToDestroy));
 			}
 		}
 		isActivated = isT;
@@ -49,10 +49,10 @@ public class Veh_CollisionActivate : MonoBehaviour
 	}
 
 
-	IEnumerator WaitAndPrint(float waitTime)
+	IEnumerator WaitAndKill(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		 GameObject daemonE = Instantiate(EndSfx, transform.position, transform.rotation) as GameObject;
+		Instantiate(EndSfx, transform.position, transform.rotation);
 		vehicle.AppearOrKill();
 		
 
