@@ -40,7 +40,7 @@ public class BB_GameMode : MonoBehaviour {
 	/// <summary>
 	/// Difficulty levels: 0 Easy, 1 Normal, 2 Hard, 3 Hell.
 	/// </summary>
-	public int difficluMode = 1; //Normal
+	public int difficluMode = modes.normal;
 	public bool gameIsWinned;
 	
 	// The difficluMode values.
@@ -79,16 +79,16 @@ public class BB_GameMode : MonoBehaviour {
 			if (diffuList != null)
 				switch (diffuList.value) {
 					case "HELL":
-						difficluMode = 3;
+						difficluMode = modes.hell;
 						break;
 					case "HARD":
-						difficluMode = 2;
+						difficluMode = modes.hard;
 						break;
 					case "NORMAL":
-						difficluMode = 1;
+						difficluMode = modes.normal;
 						break;
 					case "EASY":
-						difficluMode = 0;
+						difficluMode = modes.easy;
 						break;
 				}
 		}

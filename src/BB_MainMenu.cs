@@ -40,7 +40,7 @@ public class BB_MainMenu : MonoBehaviour {
 	}
 	
 	public void StartCustomLevel(int index) {
-		BB_GameMode.instance.SetGameMode(0); // Company mode
+		BB_GameMode.instance.SetGameMode(BB_GameModeList.Campaign);
 		loadingLevel = index;
 		LoadingLevel(loadingLevel);
 	}
@@ -59,7 +59,7 @@ public class BB_MainMenu : MonoBehaviour {
 			}
 			else if (BB_ScoreSystem.instance.Maps[i].GetUnlocked()) // Last Map & Unlocked
 			{
-				BB_GameMode.instance.SetGameMode(0); // Company mode
+				BB_GameMode.instance.SetGameMode(BB_GameModeList.Campaign);
 				StartCustomLevel(BB_ScoreSystem.instance.Maps[BB_ScoreSystem.instance.Maps.Length-1].levelIndex); // Start level as last
 				break;	
 			}
@@ -68,14 +68,14 @@ public class BB_MainMenu : MonoBehaviour {
 	}
 	
 	public void StartCompany() {
-		BB_GameMode.instance.SetGameMode(0); // Company mode
+		BB_GameMode.instance.SetGameMode(BB_GameModeList.Campaign);
 		loadingLevel = companyStartLevel; // this for form a selection
 		LoadingLevel(loadingLevel);
 	}
 	
 	public void StartSurvival() {
-		BB_GameMode.instance.SetGameMode(1); // Survival mode
-		// Game mode 1 always loads scene index 10.
+		BB_GameMode.instance.SetGameMode(BB_GameModeList.Survival);
+		// Survival always loads scene index 10.
 		loadingLevel = 10; // Survival Mode Level
 		LoadingLevel(loadingLevel);
 	}

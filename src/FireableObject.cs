@@ -16,27 +16,27 @@ public class FireableObject : MonoBehaviour {
 	bool killed = false;
 
 	/// <summary>
-	/// Difficulty scaling applies only in game mode 0: the player uses the player HP table, team 0
+	/// Difficulty scaling applies only in the campaign: the player uses the player HP table, team 0
 	/// non-players use the enemy table; others keep the inspector value.
 	/// </summary>
 	void Start () {
 		if(BB_GameMode.instance != null){
-		    if(BB_GameMode.instance.GetGameMode() == 0){
+		    if(BB_GameMode.instance.GetGameMode() == BB_GameModeList.Campaign){
 				Player p = GetComponent<Player>();
 				if (p != null){
 					if(p.isPlayer){
 						switch(BB_GameMode.instance.GetDifficluMode()){
-						case 3: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffHellPlayerHP);break;
-						case 2: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffHardPlayerHP);break;
-						case 1: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffNormalPlayerHP);break;
-						case 0: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffEasyPlayerHP);break;
+						case BB_GameMode.modes.hell: healthMax = (int)(healthMax * BB_GameMode.instance.DiffHellPlayerHP);break;
+						case BB_GameMode.modes.hard: healthMax = (int)(healthMax * BB_GameMode.instance.DiffHardPlayerHP);break;
+						case BB_GameMode.modes.normal: healthMax = (int)(healthMax * BB_GameMode.instance.DiffNormalPlayerHP);break;
+						case BB_GameMode.modes.easy: healthMax = (int)(healthMax * BB_GameMode.instance.DiffEasyPlayerHP);break;
 						}
 					}else if(p.Player_GetTeam() == 0){
 						switch(BB_GameMode.instance.GetDifficluMode()){
-						case 3: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffHellHPMultyply);break;
-						case 2: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffHardHPMultyply);break;
-						case 1: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffNormalHPMultyply);break;
-						case 0: healthMax = (int)((float)healthMax * BB_GameMode.instance.DiffEasyHPMultyply);break;
+						case BB_GameMode.modes.hell: healthMax = (int)(healthMax * BB_GameMode.instance.DiffHellHPMultyply);break;
+						case BB_GameMode.modes.hard: healthMax = (int)(healthMax * BB_GameMode.instance.DiffHardHPMultyply);break;
+						case BB_GameMode.modes.normal: healthMax = (int)(healthMax * BB_GameMode.instance.DiffNormalHPMultyply);break;
+						case BB_GameMode.modes.easy: healthMax = (int)(healthMax * BB_GameMode.instance.DiffEasyHPMultyply);break;
 						}
 					}
 				}
@@ -56,7 +56,7 @@ public class FireableObject : MonoBehaviour {
 			if(!unverable){
 				// Example: hp 40 with damageFactor 1.5 removes 60; the int cast truncates, so
 				// small hits with a factor below 1 can deal 0.
-				health -= (int)((float)hp * damageFactor);
+				health -= (int)(hp * damageFactor);
 			}
 			OnHealthChanged ();
 			// Exactly 0 health does not kill; only a negative value does, so a kill needs damage
@@ -91,7 +91,7 @@ public class FireableObject : MonoBehaviour {
 		}
 	}
 	public void UpgradeHpMax(float factor){
-		healthMax = (int)((float)healthMax * factor);
+		healthMax = (int)(healthMax * factor);
 		// Upgrading also refills health and clears the killed flag.
 		SetMaxHealth();
 	}

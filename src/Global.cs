@@ -53,7 +53,7 @@ void Start () {
             // Indexes Scoring by game mode before the mode check, so Scoring needs an entry for
             // every mode in use.
             int itemCount = BB_ScoreSystem.instance.Scoring[BB_GameMode.instance.GetGameMode()].itemList.Count;
-            if (BB_GameMode.instance.GetGameMode() == 0 && itemCount > 0)
+            if (BB_GameMode.instance.GetGameMode() == BB_GameModeList.Campaign && itemCount > 0)
             {
                 // Rebuilds the unlocked list from saved item names; names with no match in
                 // itemGlobalList are dropped.

@@ -266,9 +266,9 @@ public class SpawnSystem : MonoBehaviour {
 
 		if(BB_GameMode.instance != null){
 
-			if(BB_GameMode.instance.GetGameMode() == 1){
-				// In game mode 1 a loss zeroes the money stored for that mode.
-				BB_ScoreSystem.instance.Scoring[(int)BB_GameMode.instance.GetGameMode()].money = 0;
+			if(BB_GameMode.instance.GetGameMode() == BB_GameModeList.Survival){
+				// In survival a loss zeroes the money stored for that mode.
+				BB_ScoreSystem.instance.Scoring[BB_GameMode.instance.GetGameMode()].money = 0;
 			}
 		}
 
@@ -451,7 +451,7 @@ public class SpawnSystem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// F toggles the player window and pauses the game while it is open, only in game mode 1, and
+	/// F toggles the player window and pauses the game while it is open, only in survival, and
 	/// only when no menu, scoreboard or round end is in the way.
 	/// </summary>
 	private void UpdatePlayerWindow () {
@@ -461,7 +461,7 @@ public class SpawnSystem : MonoBehaviour {
 		}
 
 		if(BB_GameMode.instance != null){
-			if(BB_GameMode.instance.GetGameMode() != 1){
+			if(BB_GameMode.instance.GetGameMode() != BB_GameModeList.Survival){
 				return;
 			}
 		}
