@@ -108,7 +108,7 @@ public class UI_Store : MonoBehaviour
 
         if (dropSlider) Scroll.value = 0;
         NGUITools.SetActive(Store.gameObject, true);
-        List.repositionNow = true; ;
+        List.repositionNow = true;
         // Must run after the rebuild so the fresh rows show the equipped marker.
         MarkAllUsedItems();
     }
